@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class ProcessEvent_BattlePause : ProcessEvent
+{
+    
+        void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    public override void Begin()
+    {
+
+        BattleDirector battleDirectore = BattleDirector.GetInstance();
+        // Pairs with ProcessEvent_BattleResume. End is empty and does not resume the battle.
+        battleDirectore.GetBattleCtrl().Pause();
+    }
+
+    public override void End()
+    {
+
+    }
+}
