@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AIDirectorObj : MonoBehaviour {
+    public AIDirectStatus status;
+    public TeamObj team;
+
+    public void PlayTeam() {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DrawPathMod : MonoBehaviour {
+    public DrawPathStatus status;
+    public BattleDirector battleDirector;
+}

@@ -1,0 +1,40 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The engine's scene is static, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of the tests: each starts on an empty scene and plays frames as Unity's player does.
+/// </summary>
+public abstract class EngineTest : IDisposable
+{
+    public const float Frame = 1 / 30f;
+
+    protected EngineTest()
+    {
+        Engine.Reset();
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+    }
+
+    protected static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++) Engine.Tick(Frame);
+    }
+
+    /// <summary>Plays frames until the condition holds; false when it never does within maxFrames.</summary>
+    protected static bool RunUntil(Func<bool> condition, int maxFrames = 3000)
+    {
+        for (int i = 0; i < maxFrames; i++)
+        {
+            if (condition()) return true;
+            Engine.Tick(Frame);
+        }
+        return condition();
+    }
+}
