@@ -7,7 +7,6 @@ using System.Collections.Generic;
 public class AStar_Finder {
 
     public List<AStar_Node> allNode = new List<AStar_Node>();
-    public AStar_Node start;
     public AStar_Node end;
 
     public void AddNode(AStar_Node node) {
@@ -19,7 +18,6 @@ public class AStar_Finder {
     }
 
     public List<AStar_Node> FindPath(AStar_Node start, AStar_Node end) {
-        this.start = start;
         this.end = end;
         foreach (AStar_Node node in allNode) {
             node.aCost = 0;

@@ -13,12 +13,12 @@ public class BattleCtrl : MonoBehaviour {
     public BattleStatus status;
     public List<string> controlAbleTeamList = new List<string>();
     public List<string> aiTeamList = new List<string>();
-    public List<TeamObj> teamList = new List<TeamObj>();
     public TeamObj turnTeam;
 
     public event Action onTurnEndBefore = () => { };
 
     private BattleDirector battleDirector;
+    private List<TeamObj> teamList = new List<TeamObj>();
     private bool isStarted;
     private BattleStatus statusBeforePause;
     private Action heldStep;
@@ -70,10 +70,6 @@ public class BattleCtrl : MonoBehaviour {
         }
     }
 
-    public bool IsControlAble(TeamObj team) {
-        return team != null && controlAbleTeamList.Contains(team.id);
-    }
-
     /// <summary>
     /// Called when the turning banner is over: the turn team starts to play.
     /// </summary>
@@ -120,15 +116,6 @@ public class BattleCtrl : MonoBehaviour {
         }
     }
 
-    public bool HasChessOnBoard(TeamObj team) {
-        foreach (CharacterObj chess in team.chessList) {
-            if (chess.IsAliveOnBoard() && chess.map != null) {
-                return true;
-            }
-        }
-        return false;
-    }
-
     //private method=====================================
 
     // A step of the turn flow waits while the battle is paused and is dropped once it is finished.
@@ -159,8 +146,10 @@ public class BattleCtrl : MonoBehaviour {
     private TeamObj nextTeam(int fromIndex) {
         for (int i = 1; i <= teamList.Count; i++) {
             TeamObj team = teamList[(fromIndex + i + teamList.Count) % teamList.Count];
-            if (HasChessOnBoard(team)) {
-                return team;
+            foreach (CharacterObj chess in team.chessList) {
+                if (chess.IsAliveOnBoard() && chess.map != null) {
+                    return team;
+                }
             }
         }
         return null;

@@ -146,7 +146,7 @@ public class CameraMod : MonoBehaviour {
 
     private bool onInputUp(DictSO data) {
 
-        return true;
+        return status == CameraStatus.DRAG;
     }
 
     void autoMoveCamera() {
@@ -217,12 +217,10 @@ public class CameraMod : MonoBehaviour {
             return;
         }
         
-        // The velocity is also multiplied by deltaTime each frame and kept as the new value, so it
-        // falls off much faster than breakSpeed alone gives.
-        this.velocity = velocity.normalized * speedLength*Time.deltaTime;
+        this.velocity = velocity.normalized * speedLength;
 
         // 移動到
-        cameraObj.MoveTo(cameraObj.gameObject.transform.position - velocity);
+        cameraObj.MoveTo(cameraObj.gameObject.transform.position - velocity*Time.deltaTime);
     }
 
 

@@ -8,8 +8,6 @@ public class FXObj_FocusLine : FXObj {
     public Animator animator;
 
     public void Emit() {
-        if (animator != null) {
-            animator.Play("EMIT");
-        }
+        animator.Play("EMIT");
     }
 }

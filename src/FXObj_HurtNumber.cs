@@ -8,13 +8,12 @@ using UnityEngine.UI;
 public class FXObj_HurtNumber : FXObj {
 
     public Text text;
-    public float riseSpeed = 1f;
 
     private Vector3 worldPos;
     private float xSpeed;
 
-    void Update() {
-        worldPos += new Vector3(xSpeed, riseSpeed, 0) * Time.deltaTime;
+    new void Update() {
+        worldPos += new Vector3(xSpeed, 0, 0) * Time.deltaTime;
         follow();
         base.Update();
     }

@@ -10,7 +10,8 @@ public class InputCtrl : MonoBehaviour {
     public static InputCtrl instance;
 
     public InputStatus status;
-    public List<InputListener> listenerList = new List<InputListener>();
+
+    private List<InputListener> listenerList = new List<InputListener>();
 
     void Awake() {
         instance = this;

@@ -36,7 +36,7 @@ public class MapObj : MonoBehaviour {
     private ColorChangerObj getColorChanger() {
         if (colorChanger == null) {
             Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
-            colorChanger = new ColorChangerObj(renderers.Length > 0 ? renderers[0].material.color : Color.white);
+            colorChanger = new ColorChangerObj(renderers[0].material.color);
             colorChanger.rendererList.AddRange(renderers);
         }
         return colorChanger;

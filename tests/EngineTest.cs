@@ -7,19 +7,27 @@ using Xunit;
 
 /// <summary>
 /// Base of the tests: each starts on an empty scene and plays frames as Unity's player does.
+/// What the game prints (Debug.Log, UI texts) is kept in Printed.
 /// </summary>
 public abstract class EngineTest : IDisposable
 {
     public const float Frame = 1 / 30f;
 
+    readonly System.IO.StringWriter printed = new System.IO.StringWriter();
+    readonly System.IO.TextWriter console = Console.Out;
+
     protected EngineTest()
     {
         Engine.Reset();
+        Console.SetOut(printed);
     }
+
+    protected string Printed { get { return printed.ToString(); } }
 
     public void Dispose()
     {
         Engine.Reset();
+        Console.SetOut(console);
     }
 
     protected static void Frames(int count)
