@@ -10,7 +10,6 @@ public class AIDirectorObj : MonoBehaviour {
 
     private AITargetComp targetComp;
     private AIPathComp pathComp;
-
     // Index in team.chessList of the next piece to play.
     private int playIndex;
 
@@ -19,16 +18,15 @@ public class AIDirectorObj : MonoBehaviour {
         pathComp = gameObject.AddComponent<AIPathComp>();
     }
 
-    // The team's pieces are created beside the team in the same frame, so their units are here
-    // before the first turn and count the hurts of the player's turn.
+    // The level creates the team's pieces in the frame it creates the team, so their units listen
+    // for hurts from the first turn on.
     void Start() {
-        foreach (CharacterObj chess in team.chessList) {
-            getUnit(chess);
-        }
+        setUnits();
     }
 
     public void PlayTeam() {
         status = AIDirectStatus.SETTING;
+        setUnits();
         playIndex = 0;
         status = AIDirectStatus.ACTING;
         playNext();
@@ -41,7 +39,7 @@ public class AIDirectorObj : MonoBehaviour {
         while (playIndex < team.chessList.Count) {
             CharacterObj chess = team.chessList[playIndex++];
             if (chess.IsAliveOnBoard() && chess.map != null) {
-                getUnit(chess).PlayChess();
+                chess.GetComponent<AIUnitObj>().PlayChess();
                 return;
             }
         }
@@ -49,15 +47,16 @@ public class AIDirectorObj : MonoBehaviour {
         BattleDirector.GetInstance().GetBattleCtrl().TurnEnd();
     }
 
-    private AIUnitObj getUnit(CharacterObj chess) {
-        AIUnitObj unit = chess.GetComponent<AIUnitObj>();
-        if (unit == null) {
-            unit = chess.gameObject.AddComponent<AIUnitObj>();
-            unit.Init(chess);
-            unit.SetTargetComp(targetComp);
-            unit.SetPathComp(pathComp);
-            unit.onPlayFinish += playNext;
+    // Gives each piece of the team that has none its unit.
+    private void setUnits() {
+        foreach (CharacterObj chess in team.chessList) {
+            if (chess.GetComponent<AIUnitObj>() == null) {
+                AIUnitObj unit = chess.gameObject.AddComponent<AIUnitObj>();
+                unit.Init(chess);
+                unit.SetTargetComp(targetComp);
+                unit.SetPathComp(pathComp);
+                unit.onPlayFinish += playNext;
+            }
         }
-        return unit;
     }
 }

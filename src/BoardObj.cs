@@ -191,6 +191,8 @@ public class BoardObj : MonoBehaviour
             startPos = target.transform.position;
 
         this.MoveChessToMap(target, toMap);
+        // A taken tile has sent the piece to a free neighbour, so it lands where the board put it.
+        toMap = target.GetMap();
 
         //創立角色死亡事件
         if (target is CharacterObj)

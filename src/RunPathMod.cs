@@ -157,7 +157,7 @@ public class RunPathMod : MonoBehaviour {
 			}
 		}
 
-		currentAction = action;
+		currentAction = (ActionData)args ["action"];
 		float oldPitch = runPathSFX.pitch;
 		float newPitch = oldPitch;
 		// Each step's pitch differs from the last by more than 0.3; the 0.9-wide range means such

@@ -75,6 +75,21 @@ public class ActionTests : EngineTest
     }
 
     [Fact]
+    public void AStepWhosePlannedActionNoLongerFitsRunsTheActionThatDoes()
+    {
+        CharacterObj fighter = Piece("p_fighter");
+        List<ActionData> actions = Start(fighter, 1, 2, 2, 3);
+        Put("e_lancer", 2, 3);
+        Assert.True(RunUntil(() => BattleDirector.GetInstance().GetRunPathMod().status == RunPathStatus.IDLE));
+        Frames(30);
+
+        Assert.IsType<ActionData_Walk>(actions[1]);
+        Assert.Equal(Map(1, 2), fighter.map);
+        Assert.Equal(Map(2, 3), Piece("e_lancer").map);
+        Assert.Equal(3, Piece("e_lancer").hp);
+    }
+
+    [Fact]
     public void PunchHitsANeighbourInPlaceThenJumpAttackHitsTheEnemyJumpedOver()
     {
         CharacterObj lancer = Put("e_lancer", 1, 2), fighter = Piece("p_fighter");
@@ -91,15 +106,17 @@ public class ActionTests : EngineTest
     public void NidalapSlashHealsItsUserOneWhenTheHitKills()
     {
         CharacterObj una = Put("p_una", 2, 3), nidalap = Piece("e_nidalap");
-        una.hp = 1;
         nidalap.hp = 2;
-        List<ActionData> actions = Run(nidalap, 2, 2);
+        Assert.IsType<ActionData_NidalapSlash>(Run(nidalap, 2, 2)[0]);
+        Assert.Equal(2, una.hp);
+        Assert.Equal(2, nidalap.hp);
 
-        Assert.IsType<ActionData_NidalapSlash>(actions[0]);
+        una.hp = 1;
+        Run(nidalap, 2, 4);
         Assert.Equal(0, una.hp);
         Assert.Null(una.map);
         Assert.Equal(3, nidalap.hp);
-        Assert.Equal(Map(2, 2), nidalap.map);
+        Assert.Equal(Map(2, 4), nidalap.map);
     }
 
     [Fact]
@@ -155,6 +172,11 @@ public class ActionTests : EngineTest
         Assert.Equal(2, priest.hp);
         Assert.Equal(5, Piece("p_fighter").hp);
         Assert.Equal(Map(3, 2), knight.map);
+
+        // One enemy around the landing: a plain hit.
+        CharacterObj fighter = Put("p_fighter", 5, 5);
+        Assert.IsType<ActionData_AroundAttack>(Run(knight, 5, 4)[0]);
+        Assert.Equal(4, fighter.hp);
     }
 
     [Fact]

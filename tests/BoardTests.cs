@@ -31,19 +31,6 @@ public class BoardTests : EngineTest
         Assert.True(RunUntil(() => BattleDirector.instance != null && BattleDirector.instance.battleCtrl != null && BattleDirector.instance.battleCtrl.status == BattleStatus.PLAY));
     }
 
-    /// <summary>Presses the pointer on the first tile, drags it over the others and lets go.</summary>
-    internal static void Drag(params MapObj[] tiles)
-    {
-        foreach (MapObj tile in tiles)
-        {
-            Input.mousePosition = Camera.main.WorldToScreenPoint(tile.transform.position);
-            Input.SetMouseButton(0, true);
-            Frames(1);
-        }
-        Input.SetMouseButton(0, false);
-        Frames(1);
-    }
-
     internal static MapObj Tile(float x, float y) { return MapUtil.GetMapByVec2(new Vector2(x, y)); }
 
     internal static T Piece<T>(string id) { return GameObject.Find(id).GetComponent<T>(); }
@@ -72,7 +59,7 @@ public class BoardTests : EngineTest
     }
 
     [Fact]
-    public void PutChessDropsPiecesOnTheirTilesAndATakenTileSendsAPieceHoppingToAFreeNeighbour()
+    public void PutChessDropsPiecesOnTheirTilesHopsThemOnAndATakenTileSendsThemToAFreeNeighbour()
     {
         LevelCtrl.Load("Level_1");
         Frames(2);
@@ -81,21 +68,117 @@ public class BoardTests : EngineTest
         Frames(10);
         Assert.Equal(Tile(1, 1).transform.position, fighter.transform.position);
         Assert.Same(fighter, Tile(1, 1).chess);
+        Assert.Same(Piece<BoxObj>("box1"), Tile(3, 3).chess);
         Assert.Equal(Tile(3, 3).transform.position, Piece<BoxObj>("box1").transform.position);
 
-        Run("{'event': 'ProcessEvent_PutChess', 'chessMapPairDict': {'p_fighter': {'x': 3, 'y': 1}}}");
-        MapObj to = fighter.map;
-        Assert.Equal(1, MapUtil.GetDistance(to.position, new Vector2(3, 1)));
+        Run("{'event': 'ProcessEvent_PutChess', 'chessMapPairDict': {'p_fighter': {'x': 1, 'y': 2}}}");
         Assert.Null(Tile(1, 1).chess);
-        Assert.NotEqual(to.transform.position, fighter.transform.position);
+        Assert.NotEqual(Tile(1, 2).transform.position, fighter.transform.position);
         Frames(10);
-        Assert.Equal(to.transform.position, fighter.transform.position);
+        Assert.Equal(Tile(1, 2).transform.position, fighter.transform.position);
 
+        Run("{'event': 'ProcessEvent_PutChess', 'chessMapPairDict': {'p_fighter': {'x': 3, 'y': 1}}}");
+        Assert.Same(Piece<CharacterObj>("p_una"), Tile(3, 1).chess);
+        Assert.Equal(1, MapUtil.GetDistance(fighter.map.position, new Vector2(3, 1)));
+        Assert.Null(Tile(1, 2).chess);
+        Frames(10);
+        Assert.Equal(fighter.map.transform.position, fighter.transform.position);
+    }
+
+    [Fact]
+    public void RemoveMapMovesItsPieceOffFirstAndKickChessTakesAPieceOffTheBoard()
+    {
+        LevelCtrl.Load("Level_1");
+        Frames(15);
         BoardObj board = BattleDirector.GetInstance().GetBoardObj();
-        board.RemoveMap(to);
-        Assert.Equal(1, MapUtil.GetDistance(to.position, fighter.map.position));
+        CharacterObj fighter = Piece<CharacterObj>("p_fighter");
+        board.RemoveMap(Tile(1, 1));
+        Assert.DoesNotContain(Tile(1, 1), board.mapList);
+        Assert.Equal(1, MapUtil.GetDistance(fighter.map.position, new Vector2(1, 1)));
+        Assert.Same(fighter, fighter.map.chess);
+
+        MapObj last = fighter.map;
         board.KickChess(fighter);
         Assert.Null(fighter.map);
+        Assert.Null(last.chess);
+        Assert.Null(board.GetChessByID("p_fighter"));
         Assert.Equal(-5, fighter.transform.position.y);
+    }
+
+    [Fact]
+    public void TeamsGetEnemiesColourAIAndPiecesWithHPBarsAndAKickedPieceComesBackFromThePool()
+    {
+        LevelCtrl.Load("Level_1");
+        Frames(15);
+        TeamManager teams = BattleDirector.GetInstance().GetTeamManager();
+        TeamObj player = teams["player"], enemy = teams["enemy"];
+        Assert.Equal(new[] { "player" }, enemy.enemyTeamList);
+        Assert.IsType<AIDirectorObj>(enemy.aiDirector);
+        Assert.Null(player.aiDirector);
+        Assert.Equal("Enemy Turn", enemy.UI_Info.roundTurnText);
+        Assert.Equal(new Color(1, 0.2f, 0.2f, 1), enemy.UI_Info.teamColor);
+
+        CharacterObj una = Piece<CharacterObj>("p_una");
+        Assert.Equal(5, player.chessList.Count);
+        Assert.Contains(una, player.chessList);
+        Assert.Equal(2, una.atk);
+        Assert.Equal(player.UI_Info.teamColor, una.model.GetComponent<Renderer>().material.color);
+        UI_CharacterData bar = una.infoComp.ui_Data;
+        Assert.Same(una, bar.chess);
+        Assert.Equal("3/3", bar.hpText.text);
+
+        una.HurtDirectly(1);
+        BattleDirector.GetInstance().GetBoardObj().KickChess(una);
+        Frames(3);
+        Assert.False(bar.gameObject.activeSelf);
+        Run("{'event': 'ProcessEvent_CreateCharacter', 'teamName': 'enemy', 'members': {'e_una': {'prefabName': 'Una'}}}",
+            "{'event': 'ProcessEvent_CreateCharacter', 'members': {'s_una': {'prefabName': 'Una'}}}");
+        Assert.Same(una, Piece<CharacterObj>("e_una"));
+        Assert.Equal(3, una.hp);
+        Assert.Contains(una, enemy.chessList);
+        Assert.Same(una, bar.chess);
+        Assert.True(bar.gameObject.activeSelf);
+        Assert.NotSame(una, Piece<CharacterObj>("s_una"));
+        Assert.Null(Piece<CharacterObj>("s_una").infoComp.ui_Data);
+    }
+
+    [Fact]
+    public void ABoxHitLosesTheAttackersAtkAndBreaksAtZero()
+    {
+        LevelCtrl.Load("Level_1");
+        Frames(15);
+        BoxObj box = Piece<BoxObj>("box1");
+        CharacterObj una = Piece<CharacterObj>("p_una");
+        DictSO hit = new DictSO();
+        hit.Add("userArgs", una.GetArgs());
+        hit.Add("action", una.actionList[0]);
+        box.Hurt(hit);
+        Assert.Equal(1, box.hp);
+        Assert.Same(box, Tile(3, 3).chess);
+
+        box.Hurt(hit);
+        Assert.Null(Tile(3, 3).chess);
+        Assert.Equal(-5, box.transform.position.y);
+        GameObject breakCard = GameObject.Find("BreakCard(Clone)");
+        Assert.Equal(Tile(3, 3).transform.position, breakCard.transform.position);
+        Frames(31);
+        Assert.True(breakCard == null);
+    }
+
+    [Fact]
+    public void ATileShowsItsLowestLayersColourAndItsOwnOnceTheLastIsRemoved()
+    {
+        Battle("{'event': 'ProcessEvent_BattleInitial'}", "{'event': 'ProcessEvent_CreateBoard', 'mapList': [[0, 0]]}");
+        MapObj tile = Tile(0, 0);
+        Material material = tile.GetComponent<Renderer>().material;
+        tile.AddColorSet(Color.red, 2, "AIM");
+        tile.AddColorSet(Color.blue, 1, "MOVEABLE");
+        Assert.Equal(Color.blue, material.color);
+        tile.AddColorSet(Color.green, 1, "MOVEABLE");
+        Assert.Equal(Color.green, material.color);
+        tile.RemoveColorSetByUser("MOVEABLE");
+        Assert.Equal(Color.red, material.color);
+        tile.RemoveColorSetByUser("AIM");
+        Assert.Equal(Color.white, material.color);
     }
 }

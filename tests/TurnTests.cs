@@ -57,6 +57,8 @@ public abstract class Level1Test : EngineTest
 
 public class TurnTests : Level1Test
 {
+    static void Event(string json) { ProcessFactory.CreateEventByJson(json).Begin(); }
+
     [Fact]
     public void TurnCycle_PlayerThenEnemyThenPlayer()
     {
@@ -69,6 +71,60 @@ public class TurnTests : Level1Test
         Assert.True(IsTurn("player", BattleStatus.PLAY));
         Move(Map(4, 2), Map(4, 3));
         Assert.True(IsTurn("enemy", BattleStatus.TURNING));
+        // The enemy's director plays its pieces and ends its turn.
         Assert.True(RunUntil(() => IsTurn("player", BattleStatus.PLAY), 9000));
+    }
+
+    [Fact]
+    public void TeamWithNoPieceOnBoard_IsPassedOver_AndMovesAreFreshNextTurn()
+    {
+        LoadToPlayerTurn();
+        foreach (string id in new[] { "p_archer", "p_niro", "p_una", "p_priest", "e_gunner", "e_lancer", "e_nidalap", "e_knight" })
+            Director.GetBoardObj().KickChess(Chess(id));
+        Move(Map(1, 1), Map(1, 2));
+        // The turn ended at once, the enemy is passed over and the moved tint is gone.
+        Assert.True(IsTurn("player", BattleStatus.TURNING));
+        Assert.Equal(Color.white, Tint(Map(1, 2)));
+        Assert.True(RunUntil(() => IsTurn("player", BattleStatus.PLAY)));
+        Move(Map(1, 2), Map(1, 3));
+        Assert.Same(Map(1, 3), Chess("p_fighter").map);
+    }
+
+    [Fact]
+    public void BattlePause_HoldsTheTurnFlow_UntilBattleResume()
+    {
+        LevelCtrl.Load("Level_1");
+        // Level_1's setup pauses the battle and its opening resumes it.
+        Assert.True(RunUntil(() => Director != null && Battle != null && Battle.status == BattleStatus.PAUSE));
+        Assert.True(RunUntil(() => IsTurn("player", BattleStatus.TURNING)));
+        Event("{\"event\":\"ProcessEvent_BattlePause\"}");
+        Frames(90);
+        Assert.Equal(BattleStatus.PAUSE, Battle.status);
+        Event("{\"event\":\"ProcessEvent_BattleResume\"}");
+        Assert.True(IsTurn("player", BattleStatus.PLAY));
+    }
+
+    [Fact]
+    public void Ending_FinishesTheBattle_BeginsItsNode_AndNoTurnStartsAgain()
+    {
+        LevelCtrl.Load("Level_1");
+        Assert.True(RunUntil(() => IsTurn("player", BattleStatus.TURNING)));
+        foreach (string id in new[] { "e_gunner", "e_lancer", "e_nidalap", "e_knight" })
+            Chess(id).HurtDirectly(10);
+        Assert.True(RunUntil(() => Battle.status == BattleStatus.FINISH));
+        Frames(90);
+        Assert.Equal(BattleStatus.FINISH, Battle.status);
+        Assert.Contains("Win", Printed);
+    }
+
+    [Fact]
+    public void EndingAddedAfterTheStart_ListensAtOnce()
+    {
+        LoadToPlayerTurn();
+        Event("{\"event\":\"ProcessEvent_BattleAddEnding\",\"endingName\":\"late\","
+            + "\"endingCondition\":{\"condition\":\"ProcessCondition_TeamAliveCount\",\"teamName\":\"player\",\"comparer\":\">\",\"count\":0},"
+            + "\"endingNode\":{\"node\":\"ProcessNode_General\",\"eventList\":[{\"event\":\"ProcessEvent_DebugLog\",\"msg\":\"late ending\"}],\"conditionList\":[]}}");
+        Assert.True(RunUntil(() => Battle.status == BattleStatus.FINISH, 10));
+        Assert.True(RunUntil(() => Printed.Contains("late ending"), 10));
     }
 }

@@ -1,0 +1,140 @@
+using UnityEngine;
+using Xunit;
+
+public class InputTests : Level1Test
+{
+    static DrawPathMod DrawPath { get { return Director.GetDrawPathMod(); } }
+    static CameraObj CameraObj { get { return Director.GetCameraMod().cameraObj; } }
+    static int PathCount { get { return Director.GetRunPathMod().currentPath.GetCount(); } }
+
+    [Fact]
+    public void DrawnPath_IsRun_WithTintsWhileDrawing()
+    {
+        LoadToPlayerTurn();
+        DrawPath_HelpComp help = DrawPath.GetComponent<DrawPath_HelpComp>();
+        CharacterObj fighter = Chess("p_fighter");
+        Draw(false, Map(1, 1), Map(1, 2));
+        Assert.Equal(help.cancelColor, Tint(Map(1, 1)));
+        Assert.Equal(help.finishColor, Tint(Map(1, 2)));
+        Assert.Equal(help.moveableColor, Tint(Map(1, 3)));
+        Draw(true, Map(1, 3));
+        Assert.Equal(DrawPathStatus.ACTING, DrawPath.status);
+        Assert.Equal(Color.white, Tint(Map(1, 1)));
+        Assert.Equal(Color.white, Tint(Map(1, 2)));
+        Assert.Same(fighter.model, CameraObj.followTarget);
+        Assert.True(RunUntil(() => DrawPath.status == DrawPathStatus.NOTHING));
+        Assert.Same(Map(1, 3), fighter.map);
+        Assert.Equal(help.alreadyMoveColor, Tint(Map(1, 3)));
+    }
+
+    [Fact]
+    public void DragBack_RollsThePathBack_AndATileWithNoActionAddsNothing()
+    {
+        LoadToPlayerTurn();
+        Draw(true, Map(0, 0), Map(0, 1), Map(0, 2), Map(0, 1));
+        Assert.Equal(2, PathCount);
+        Assert.True(RunUntil(() => DrawPath.status == DrawPathStatus.NOTHING));
+        Draw(true, Map(1, 1), Map(1, 2), Map(5, 0));
+        Assert.Equal(2, PathCount);
+        Assert.True(RunUntil(() => DrawPath.status == DrawPathStatus.NOTHING));
+        Assert.Same(Map(0, 1), Chess("p_archer").map);
+        Assert.Same(Map(1, 2), Chess("p_fighter").map);
+    }
+
+    [Fact]
+    public void PressOnAnEnemyOrAMovedPiece_DrawsNothing_AndAPathWithNoStepIsDropped()
+    {
+        LoadToPlayerTurn();
+        Draw(true, Map(4, 5));
+        Assert.Equal(Color.white, Tint(Map(4, 5)));
+        Draw(true, Map(1, 1));
+        Assert.Equal(DrawPathStatus.NOTHING, DrawPath.status);
+        Assert.Equal(RunPathStatus.IDLE, Director.GetRunPathMod().status);
+        Move(Map(1, 1), Map(1, 2));
+        Draw(false, Map(1, 2));
+        Assert.Equal(DrawPathStatus.NOTHING, DrawPath.status);
+    }
+
+    [Fact]
+    public void DKey_PausesAndResumesARun()
+    {
+        LoadToPlayerTurn();
+        Draw(true, Map(1, 1), Map(1, 2), Map(1, 3));
+        Input.PressKey(KeyCode.D);
+        Frames(120);
+        Assert.Same(Map(1, 2), Chess("p_fighter").map);
+        Input.PressKey(KeyCode.D);
+        Assert.True(RunUntil(() => DrawPath.status == DrawPathStatus.NOTHING));
+        Assert.Same(Map(1, 3), Chess("p_fighter").map);
+    }
+
+    [Fact]
+    public void Input_GoesToHigherPriorityFirst_UntilOneKeepsIt()
+    {
+        LoadToPlayerTurn();
+        new GameObject("Low").AddComponent<Scene_InputCtrlTest_Listener>().priority = -1;
+        Frames(1);
+        Draw(true, Map(2, 2));
+        Assert.Contains("Low : [type, down]", Printed);
+        Assert.Contains("Low : [inputCount, 1]", Printed);
+        Draw(true, Map(1, 1));
+        new GameObject("High").AddComponent<Scene_InputCtrlTest_Listener>().priority = 2;
+        Frames(1);
+        Draw(true, Map(1, 1), Map(1, 2));
+        Assert.Contains("High : [type, drag]", Printed);
+        Assert.Contains("High : [type, up]", Printed);
+        Assert.Same(Map(1, 1), Chess("p_fighter").map);
+        // Low had only the down and up on the empty tile: the path drawing, then High, kept the rest.
+        Assert.Equal(2, Printed.Split("Low : [type, ").Length - 1);
+    }
+
+    [Fact]
+    public void RightDrag_MovesTheCamera_ThenItGlidesOnAndStops()
+    {
+        LoadToPlayerTurn();
+        CameraMod cameraMod = Director.GetCameraMod();
+        float x = CameraObj.transform.position.x;
+        Point(Map(1, 1));
+        Input.SetMouseButton(1, true);
+        for (int i = 0; i < 10; i++)
+        {
+            Input.mousePosition += new Vector3(1, 0, 0);
+            Frames(1);
+        }
+        // The camera kept the press over the fighter from the path drawing.
+        Assert.Equal(DrawPathStatus.NOTHING, DrawPath.status);
+        Input.SetMouseButton(1, false);
+        Frames(10);
+        Assert.Equal(CameraStatus.BREAK, cameraMod.status);
+        Assert.True(RunUntil(() => cameraMod.status == CameraStatus.NOTHING, 100));
+        Assert.True(CameraObj.transform.position.x < x);
+    }
+
+    [Fact]
+    public void HandheldPinch_Zooms()
+    {
+        LoadToPlayerTurn();
+        SystemInfo.deviceType = DeviceType.Handheld;
+        Input.SetTouches(new Touch { position = new Vector2(600, 360) }, new Touch { position = new Vector2(680, 360) });
+        Frames(2);
+        Input.SetTouches(new Touch { position = new Vector2(560, 360) }, new Touch { position = new Vector2(720, 360) });
+        Frames(1);
+        Assert.Equal(80f / 720, CameraObj.zoomToTime, 4);
+    }
+
+    [Fact]
+    public void Camera_KeepsWithinItsLimitsAroundItsOrigin()
+    {
+        LoadToPlayerTurn();
+        Input.mousePosition = new Vector3(100, 100, 0);
+        Input.SetMouseButton(1, true);
+        Frames(2);
+        Input.mousePosition = new Vector3(1200, 700, 0);
+        Frames(1);
+        Input.SetMouseButton(1, false);
+        Frames(600);
+        // Level_1 sets the origin to (2.2, 0, 3.8); the rig's limits are 6 each way.
+        Assert.Equal(2.2f - 6, CameraObj.transform.position.x, 2);
+        Assert.Equal(3.8f - 6, CameraObj.transform.position.z, 2);
+    }
+}
