@@ -146,7 +146,7 @@ public class CameraMod : MonoBehaviour {
 
     private bool onInputUp(DictSO data) {
 
-        return status == CameraStatus.DRAG;
+        return true;
     }
 
     void autoMoveCamera() {

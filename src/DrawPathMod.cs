@@ -22,8 +22,9 @@ public class DrawPathMod : MonoBehaviour {
     }
 
     void Start() {
-        // Below CameraMod's 1, so the camera keeps a two-finger or right-button press.
-        battleDirector.GetInputCtrl().AddListener(new InputListener(0, OnInput));
+        // Above CameraMod's 1, since the camera keeps every release; a two-finger or right-button
+        // press is passed on to the camera.
+        battleDirector.GetInputCtrl().AddListener(new InputListener(2, OnInput));
         battleDirector.GetBattleCtrl().onTurnEndBefore += onTurnEnd;
     }
 
@@ -32,7 +33,7 @@ public class DrawPathMod : MonoBehaviour {
         MapObj map = hitObj == null ? null : hitObj.GetComponent<MapObj>();
         switch ((string)data["type"]) {
             case "down":
-                return onInputDown(map);
+                return int.Parse(data["inputCount"].ToString()) <= 1 && onInputDown(map);
             case "drag":
                 return onInputDrag(map);
             case "up":

@@ -74,18 +74,21 @@ public class InputTests : Level1Test
         LoadToPlayerTurn();
         new GameObject("Low").AddComponent<Scene_InputCtrlTest_Listener>().priority = -1;
         Frames(1);
+        // A press on an empty tile goes past the path drawing and the camera; the camera keeps the release.
         Draw(true, Map(2, 2));
         Assert.Contains("Low : [type, down]", Printed);
         Assert.Contains("Low : [inputCount, 1]", Printed);
-        Draw(true, Map(1, 1));
-        new GameObject("High").AddComponent<Scene_InputCtrlTest_Listener>().priority = 2;
+        Assert.DoesNotContain("Low : [type, up]", Printed);
+
+        new GameObject("High").AddComponent<Scene_InputCtrlTest_Listener>().priority = 3;
         Frames(1);
         Draw(true, Map(1, 1), Map(1, 2));
+        Assert.Contains("High : [type, down]", Printed);
         Assert.Contains("High : [type, drag]", Printed);
         Assert.Contains("High : [type, up]", Printed);
+        Assert.Equal(DrawPathStatus.NOTHING, DrawPath.status);
         Assert.Same(Map(1, 1), Chess("p_fighter").map);
-        // Low had only the down and up on the empty tile: the path drawing, then High, kept the rest.
-        Assert.Equal(2, Printed.Split("Low : [type, ").Length - 1);
+        Assert.Equal(1, Printed.Split("Low : [type, ").Length - 1);
     }
 
     [Fact]
