@@ -155,6 +155,17 @@ public class LevelTests : EngineTest
         Assert.NotNull(GameObject.Find("5,5"));
     }
 
+    [Fact]
+    public void ThePlayerStartsTheGameAndPlaysATurn()
+    {
+        Play.Main(new[] { "Level_1", "1,1>2,2", "0,0>0,1", "2,0>2,1", "3,1>3,2", "4,2>4,3" });
+        Assert.Contains("Enemy Turn", Printed);
+        Assert.True(Printed.IndexOf("Player Turn") < Printed.LastIndexOf("Player Turn"));
+        Assert.Contains("p_fighter player hp", Printed);
+        Assert.Contains("tile 2,2", Printed);
+        Assert.DoesNotContain("Exception", Printed);
+    }
+
     static void StartLevel()
     {
         LevelCtrl.Load("Level_1");
