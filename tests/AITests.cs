@@ -16,12 +16,6 @@ public class AITests : EngineTest
         return battle != null && battle.status == BattleStatus.PLAY && battle.turnTeam.id == team;
     }
 
-    static void StartOnPlayersTurn()
-    {
-        LevelCtrl.Load("Level_1");
-        Assert.True(RunUntil(() => Playing("player")));
-    }
-
     static List<CharacterObj> PlayerPieces()
     {
         return Director.GetTeamManager()["player"].chessList.FindAll(c => c.map != null);
@@ -51,7 +45,7 @@ public class AITests : EngineTest
     [Fact]
     public void AfterThePlayersTurnEachEnemyPieceOnTheBoardGoesForThePlayerInTurn()
     {
-        StartOnPlayersTurn();
+        StartLevel1();
         // The knight is off the board, so it does not play.
         Director.GetBoardObj().KickChess(Chess("e_knight"));
         CharacterObj[] enemies = { Chess("e_gunner"), Chess("e_lancer"), Chess("e_nidalap") };
@@ -77,7 +71,7 @@ public class AITests : EngineTest
     [Fact]
     public void APieceTheFighterHurtGoesForTheFighterRatherThanTheNearestPiece()
     {
-        StartOnPlayersTurn();
+        StartLevel1();
         CharacterObj fighter = Chess("p_fighter"), nidalap = Chess("e_nidalap");
         // The fighter walks up, punches the nidalap and walks away, farther from it than the priest.
         Draw(1, 1, 1, 2, 1, 3, 2, 4, 0, 2, 0, 1);
@@ -95,7 +89,7 @@ public class AITests : EngineTest
     [Fact]
     public void TheRouteGoesAroundPiecesEndsOnATakenTargetAndIsNullWhenCutOff()
     {
-        StartOnPlayersTurn();
+        StartLevel1();
         FindPathMod finder = Director.GetFindPathMod();
 
         // The box at 3,3 stands on the straight line from 2,2 to 4,4.
@@ -117,7 +111,7 @@ public class AITests : EngineTest
     [Fact]
     public void TheTargetIsTheMostHatedPieceOnTheBoardElseTheNearestElseNone()
     {
-        StartOnPlayersTurn();
+        StartLevel1();
         // The director gave each enemy piece its unit before the first turn.
         AIUnitObj unit = Chess("e_nidalap").GetComponent<AIUnitObj>();
         Assert.Same(Chess("p_priest").map, unit.targetComp.GetTarget(unit));
@@ -136,7 +130,7 @@ public class AITests : EngineTest
     [Fact]
     public void APathActsOntoATakenTileOrOverItAndStopsAtTheFirstStepWithNoAction()
     {
-        StartOnPlayersTurn();
+        StartLevel1();
         AIPathComp pathComp = Chess("e_nidalap").GetComponent<AIUnitObj>().pathComp;
         PathData path = null;
         System.Action<object> found = p => path = (PathData)p;

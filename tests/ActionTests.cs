@@ -10,9 +10,7 @@ public class ActionTests : EngineTest
 {
     public ActionTests()
     {
-        LevelCtrl.Load("Level_1");
-        Assert.True(RunUntil(() => BattleDirector.instance != null && BattleDirector.instance.GetBattleCtrl() != null
-            && BattleDirector.instance.GetBattleCtrl().status == BattleStatus.PLAY));
+        StartLevel1();
     }
 
     static BoardObj Board { get { return BattleDirector.GetInstance().GetBoardObj(); } }

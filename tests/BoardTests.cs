@@ -24,13 +24,6 @@ public class BoardTests : EngineTest
         Run(events);
     }
 
-    /// <summary>Level_1 until the player's turn has begun.</summary>
-    internal static void PlayLevel1()
-    {
-        LevelCtrl.Load("Level_1");
-        Assert.True(RunUntil(() => BattleDirector.instance != null && BattleDirector.instance.battleCtrl != null && BattleDirector.instance.battleCtrl.status == BattleStatus.PLAY));
-    }
-
     internal static MapObj Tile(float x, float y) { return MapUtil.GetMapByVec2(new Vector2(x, y)); }
 
     internal static T Piece<T>(string id) { return GameObject.Find(id).GetComponent<T>(); }

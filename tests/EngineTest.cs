@@ -35,6 +35,14 @@ public abstract class EngineTest : IDisposable
         for (int i = 0; i < count; i++) Engine.Tick(Frame);
     }
 
+    /// <summary>Level_1, as LevelCtrl loads it, played until the player's turn has begun.</summary>
+    protected static void StartLevel1()
+    {
+        LevelCtrl.Load("Level_1");
+        Assert.True(RunUntil(() => BattleDirector.instance != null && BattleDirector.instance.GetBattleCtrl() != null
+            && BattleDirector.instance.GetBattleCtrl().status == BattleStatus.PLAY));
+    }
+
     /// <summary>Plays frames until the condition holds; false when it never does within maxFrames.</summary>
     protected static bool RunUntil(Func<bool> condition, int maxFrames = 3000)
     {

@@ -10,7 +10,7 @@ public class InputTests : Level1Test
     [Fact]
     public void DrawnPath_IsRun_WithTintsWhileDrawing()
     {
-        LoadToPlayerTurn();
+        StartLevel1();
         DrawPath_HelpComp help = DrawPath.GetComponent<DrawPath_HelpComp>();
         CharacterObj fighter = Chess("p_fighter");
         Draw(false, Map(1, 1), Map(1, 2));
@@ -30,7 +30,7 @@ public class InputTests : Level1Test
     [Fact]
     public void DragBack_RollsThePathBack_AndATileWithNoActionAddsNothing()
     {
-        LoadToPlayerTurn();
+        StartLevel1();
         Draw(true, Map(0, 0), Map(0, 1), Map(0, 2), Map(0, 1));
         Assert.Equal(2, PathCount);
         Assert.True(RunUntil(() => DrawPath.status == DrawPathStatus.NOTHING));
@@ -44,7 +44,7 @@ public class InputTests : Level1Test
     [Fact]
     public void PressOnAnEnemyOrAMovedPiece_DrawsNothing_AndAPathWithNoStepIsDropped()
     {
-        LoadToPlayerTurn();
+        StartLevel1();
         Draw(true, Map(4, 5));
         Assert.Equal(Color.white, Tint(Map(4, 5)));
         Draw(true, Map(1, 1));
@@ -58,7 +58,7 @@ public class InputTests : Level1Test
     [Fact]
     public void DKey_PausesAndResumesARun()
     {
-        LoadToPlayerTurn();
+        StartLevel1();
         Draw(true, Map(1, 1), Map(1, 2), Map(1, 3));
         Input.PressKey(KeyCode.D);
         Frames(120);
@@ -71,7 +71,7 @@ public class InputTests : Level1Test
     [Fact]
     public void Input_GoesToHigherPriorityFirst_UntilOneKeepsIt()
     {
-        LoadToPlayerTurn();
+        StartLevel1();
         new GameObject("Low").AddComponent<Scene_InputCtrlTest_Listener>().priority = -1;
         Frames(1);
         // A press on an empty tile goes past the path drawing and the camera; the camera keeps the release.
@@ -94,7 +94,7 @@ public class InputTests : Level1Test
     [Fact]
     public void RightDrag_MovesTheCamera_ThenItGlidesOnAndStops()
     {
-        LoadToPlayerTurn();
+        StartLevel1();
         CameraMod cameraMod = Director.GetCameraMod();
         float x = CameraObj.transform.position.x;
         Point(Map(1, 1));
@@ -116,7 +116,7 @@ public class InputTests : Level1Test
     [Fact]
     public void HandheldPinch_Zooms()
     {
-        LoadToPlayerTurn();
+        StartLevel1();
         SystemInfo.deviceType = DeviceType.Handheld;
         Input.SetTouches(new Touch { position = new Vector2(600, 360) }, new Touch { position = new Vector2(680, 360) });
         Frames(2);
@@ -128,7 +128,7 @@ public class InputTests : Level1Test
     [Fact]
     public void Camera_KeepsWithinItsLimitsAroundItsOrigin()
     {
-        LoadToPlayerTurn();
+        StartLevel1();
         Input.mousePosition = new Vector3(100, 100, 0);
         Input.SetMouseButton(1, true);
         Frames(2);

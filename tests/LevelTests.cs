@@ -66,7 +66,7 @@ public class LevelTests : EngineTest
     [Fact]
     public void TeamAliveCountComparesTheTeamsPiecesOnTheBoard()
     {
-        StartLevel();
+        StartLevel1();
         Func<string, int, bool> check = (comparer, count) => {
             ProcessCondition condition = ProcessFactory.CreateConditionByJson("{\"condition\": \"ProcessCondition_TeamAliveCount\", \"teamName\": \"enemy\", \"comparer\": \"" + comparer + "\", \"count\": " + count + "}");
             condition.Begin();
@@ -83,7 +83,7 @@ public class LevelTests : EngineTest
     [Fact]
     public void LevelCtrlLoadBuildsLevel1()
     {
-        StartLevel();
+        StartLevel1();
         Assert.Equal(36, BattleDirector.GetInstance().GetBoardObj().mapList.Count);
         Assert.Equal("1,1", GameObject.Find("p_fighter").GetComponent<CharacterObj>().map.name);
         Assert.Contains("Level_1: the battle is set", Printed);
@@ -94,7 +94,7 @@ public class LevelTests : EngineTest
     [Fact]
     public void CameraMoveGlidesTheCameraToItsPlace()
     {
-        StartLevel();
+        StartLevel1();
         Transform rig = GameObject.Find("Camera").transform;
         Assert.True(Vector3.Distance(rig.position, new Vector3(2.2f, 0, 3.8f)) < 0.5f);
 
@@ -106,7 +106,7 @@ public class LevelTests : EngineTest
     [Fact]
     public void LoadLevelBuildsTheLevelAgain()
     {
-        StartLevel();
+        StartLevel1();
         BattleDirector before = BattleDirector.GetInstance();
         before.GetBoardObj().MoveChessTo(GameObject.Find("p_fighter").GetComponent<CharacterObj>(), new Vector2(2, 2));
 
@@ -164,12 +164,5 @@ public class LevelTests : EngineTest
         Assert.Contains("p_fighter player hp", Printed);
         Assert.Contains("tile 2,2", Printed);
         Assert.DoesNotContain("Exception", Printed);
-    }
-
-    static void StartLevel()
-    {
-        LevelCtrl.Load("Level_1");
-        Assert.True(RunUntil(() => BattleDirector.instance != null && BattleDirector.instance.GetBattleCtrl() != null
-            && BattleDirector.instance.GetBattleCtrl().status == BattleStatus.PLAY));
     }
 }

@@ -16,12 +16,6 @@ public abstract class Level1Test : EngineTest
             && Battle.turnTeam.id == team;
     }
 
-    protected static void LoadToPlayerTurn()
-    {
-        LevelCtrl.Load("Level_1");
-        Assert.True(RunUntil(() => IsTurn("player", BattleStatus.PLAY)));
-    }
-
     protected static MapObj Map(int x, int y) { return MapUtil.GetMapByVec2(new Vector2(x, y)); }
 
     protected static CharacterObj Chess(string id) { return (CharacterObj)Director.GetBoardObj().GetChessByID(id); }
@@ -61,7 +55,7 @@ public class TurnTests : Level1Test
     [Fact]
     public void TurnCycle_PlayerThenEnemyThenPlayer()
     {
-        LoadToPlayerTurn();
+        StartLevel1();
         Assert.Contains("Player Turn", Printed);
         Move(Map(1, 1), Map(1, 2));
         Move(Map(0, 0), Map(0, 1));
@@ -77,7 +71,7 @@ public class TurnTests : Level1Test
     [Fact]
     public void TeamWithNoPieceOnBoard_IsPassedOver_AndMovesAreFreshNextTurn()
     {
-        LoadToPlayerTurn();
+        StartLevel1();
         foreach (string id in new[] { "p_archer", "p_niro", "p_una", "p_priest", "e_gunner", "e_lancer", "e_nidalap", "e_knight" })
             Director.GetBoardObj().KickChess(Chess(id));
         Move(Map(1, 1), Map(1, 2));
@@ -119,7 +113,7 @@ public class TurnTests : Level1Test
     [Fact]
     public void EndingAddedAfterTheStart_ListensAtOnce()
     {
-        LoadToPlayerTurn();
+        StartLevel1();
         Event("{\"event\":\"ProcessEvent_BattleAddEnding\",\"endingName\":\"late\","
             + "\"endingCondition\":{\"condition\":\"ProcessCondition_TeamAliveCount\",\"teamName\":\"player\",\"comparer\":\">\",\"count\":0},"
             + "\"endingNode\":{\"node\":\"ProcessNode_General\",\"eventList\":[{\"event\":\"ProcessEvent_DebugLog\",\"msg\":\"late ending\"}],\"conditionList\":[]}}");

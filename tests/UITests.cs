@@ -66,7 +66,7 @@ public class UITests : EngineTest
     [Fact]
     public void HoldingSkipDuringARunSpeedsTimeUpToForwardSpeedAndLettingGoEasesItBack()
     {
-        BoardTests.PlayLevel1();
+        StartLevel1();
         RunPathMod run = BattleDirector.GetInstance().GetRunPathMod();
         UI_Manager ui = BattleDirector.GetInstance().GetUIManager();
         BattleDirector.GetInstance().GetBattleCtrl().TurnEnd();

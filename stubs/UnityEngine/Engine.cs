@@ -193,7 +193,6 @@ namespace UnityEngine
             foreach (GameObject go in sceneObjects.ToArray())
                 if (go.transform.parent == null && !go.keptOnLoad) DestroyNow(go);
             if (!Application.levels.Contains(level)) Application.levels.Add(level);
-            Application.loadedLevelName = level;
             Application.loadedLevel = Application.levels.IndexOf(level);
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
@@ -215,7 +214,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
     }
 
@@ -225,7 +223,6 @@ namespace UnityEngine
         internal static string pendingLevel;
 
         public static int loadedLevel { get; internal set; }
-        public static string loadedLevelName { get; internal set; } = "";
         public static bool isLoadingLevel { get { return pendingLevel != null; } }
 
         /// <summary>At the end of the frame the scene, but for objects kept by DontDestroyOnLoad, is cleared.</summary>
@@ -242,7 +239,6 @@ namespace UnityEngine
             levels.Clear();
             pendingLevel = null;
             loadedLevel = 0;
-            loadedLevelName = "";
         }
     }
 }
