@@ -22,7 +22,6 @@ public class BattleCtrl : MonoBehaviour {
     private bool isStarted;
     private BattleStatus statusBeforePause;
     private Action heldStep;
-    private List<string> endingNameList = new List<string>();
     private List<ProcessCondition> endingConditionList = new List<ProcessCondition>();
     private List<ProcessNode> endingNodeList = new List<ProcessNode>();
 
@@ -49,7 +48,6 @@ public class BattleCtrl : MonoBehaviour {
     }
 
     public void AddEnding(string name, ProcessCondition condition, ProcessNode node) {
-        endingNameList.Add(name);
         endingConditionList.Add(condition);
         endingNodeList.Add(node);
         if (isStarted && condition != null) {
