@@ -217,10 +217,12 @@ public class CameraMod : MonoBehaviour {
             return;
         }
         
-        this.velocity = velocity.normalized * speedLength;
+        // The velocity is also multiplied by deltaTime each frame and kept as the new value, so it
+        // falls off much faster than breakSpeed alone gives.
+        this.velocity = velocity.normalized * speedLength*Time.deltaTime;
 
         // 移動到
-        cameraObj.MoveTo(cameraObj.gameObject.transform.position - velocity*Time.deltaTime);
+        cameraObj.MoveTo(cameraObj.gameObject.transform.position - velocity);
     }
 
 

@@ -91,6 +91,17 @@ public class InputTests : Level1Test
         Assert.Equal(1, Printed.Split("Low : [type, ").Length - 1);
     }
 
+    /// <summary>Holds the right button and moves the mouse by step each frame.</summary>
+    static void RightDrag(Vector3 step, int frames)
+    {
+        Input.SetMouseButton(1, true);
+        for (int i = 0; i < frames; i++)
+        {
+            Input.mousePosition += step;
+            Frames(1);
+        }
+    }
+
     [Fact]
     public void RightDrag_MovesTheCamera_ThenItGlidesOnAndStops()
     {
@@ -98,19 +109,24 @@ public class InputTests : Level1Test
         CameraMod cameraMod = Director.GetCameraMod();
         float x = CameraObj.transform.position.x;
         Point(Map(1, 1));
-        Input.SetMouseButton(1, true);
-        for (int i = 0; i < 10; i++)
-        {
-            Input.mousePosition += new Vector3(1, 0, 0);
-            Frames(1);
-        }
+        RightDrag(new Vector3(20, 0, 0), 5);
         // The camera kept the press over the fighter from the path drawing.
         Assert.Equal(DrawPathStatus.NOTHING, DrawPath.status);
+        Assert.Equal(CameraStatus.DRAG, cameraMod.status);
         Input.SetMouseButton(1, false);
-        Frames(10);
+        Frames(1);
         Assert.Equal(CameraStatus.BREAK, cameraMod.status);
-        Assert.True(RunUntil(() => cameraMod.status == CameraStatus.NOTHING, 100));
-        Assert.True(CameraObj.transform.position.x < x);
+        Assert.True(RunUntil(() => cameraMod.status == CameraStatus.NOTHING, 5));
+        float released = CameraObj.transform.position.x;
+        Frames(2);
+        Assert.True(CameraObj.transform.position.x < released && released < x);
+        // A drag straight after the flick takes the camera again.
+        RightDrag(new Vector3(-20, 0, 0), 5);
+        Assert.Equal(CameraStatus.DRAG, cameraMod.status);
+        Input.SetMouseButton(1, false);
+        Frames(30);
+        Assert.Equal(CameraStatus.NOTHING, cameraMod.status);
+        Assert.True(CameraObj.transform.position.x > released);
     }
 
     [Fact]
@@ -130,13 +146,15 @@ public class InputTests : Level1Test
     {
         StartLevel1();
         Input.mousePosition = new Vector3(100, 100, 0);
+        float least = float.MaxValue;
         Input.SetMouseButton(1, true);
-        Frames(2);
-        Input.mousePosition = new Vector3(1200, 700, 0);
-        Frames(1);
-        Input.SetMouseButton(1, false);
-        Frames(600);
+        for (int i = 0; i < 300; i++)
+        {
+            RightDrag(new Vector3(4, 2, 0), 1);
+            least = Mathf.Min(least, CameraObj.transform.position.x);
+        }
         // Level_1 sets the origin to (2.2, 0, 3.8); the rig's limits are 6 each way.
+        Assert.True(least >= 2.2f - 6 - 0.001f);
         Assert.Equal(2.2f - 6, CameraObj.transform.position.x, 2);
         Assert.Equal(3.8f - 6, CameraObj.transform.position.z, 2);
     }
