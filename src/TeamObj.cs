@@ -1,4 +1,5 @@
 using UnityEngine;
+using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -16,6 +17,14 @@ public class TeamObj : MonoBehaviour {
     public void AddChess(CharacterObj chess) {
         if (!chessList.Contains(chess)) {
             chessList.Add(chess);
+
+            // A piece recovered to the pool leaves the team, so it can be reused for another one.
+            Action onDeactive = null;
+            onDeactive = () => {
+                chess.onDeactive -= onDeactive;
+                chessList.Remove(chess);
+            };
+            chess.onDeactive += onDeactive;
         }
     }
 }

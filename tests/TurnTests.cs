@@ -73,7 +73,7 @@ public class TurnTests : Level1Test
     {
         StartLevel1();
         foreach (string id in new[] { "p_archer", "p_niro", "p_una", "p_priest", "e_gunner", "e_lancer", "e_nidalap", "e_knight" })
-            Director.GetBoardObj().KickChess(Chess(id));
+            Director.GetBoardObj().PickUpChess(Chess(id));
         Move(Map(1, 1), Map(1, 2));
         // The turn ended at once, the enemy is passed over and the moved tint is gone.
         Assert.True(IsTurn("player", BattleStatus.TURNING));
@@ -107,6 +107,23 @@ public class TurnTests : Level1Test
         Assert.True(RunUntil(() => Battle.status == BattleStatus.FINISH));
         Frames(90);
         Assert.Equal(BattleStatus.FINISH, Battle.status);
+        Assert.Contains("Win", Printed);
+    }
+
+    [Fact]
+    public void APieceDeadInOneTeam_ReusedForTheOther_CountsForTheNewTeamOnly()
+    {
+        StartLevel1();
+        CharacterObj knight = Chess("e_knight");
+        // What the board does with a piece whose death has played.
+        Director.GetBoardObj().KickChess(knight);
+        Assert.True(RunUntil(() => knight.id == "(unUse)", 10));
+        Event("{\"event\":\"ProcessEvent_CreateCharacter\",\"teamName\":\"player\",\"members\":{\"p_knight\":{\"prefabName\":\"Knight\"}}}");
+        Assert.Equal("p_knight", knight.id);
+        Assert.DoesNotContain(knight, Director.GetTeamManager()["enemy"].chessList);
+        foreach (string id in new[] { "e_gunner", "e_lancer", "e_nidalap" })
+            Chess(id).HurtDirectly(10);
+        Assert.True(RunUntil(() => Battle.status == BattleStatus.FINISH, 90));
         Assert.Contains("Win", Printed);
     }
 
