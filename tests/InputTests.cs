@@ -28,6 +28,20 @@ public class InputTests : Level1Test
     }
 
     [Fact]
+    public void PriestsShield_GoesOnAFriendItJumps_AndNotOnAnEnemy()
+    {
+        StartLevel1();
+        CharacterObj nidalap = Chess("e_nidalap"), una = Chess("p_una");
+        Director.GetBoardObj().MoveChessToMap(nidalap, Map(4, 3));
+        Director.GetBoardObj().MoveChessToMap(una, Map(3, 2));
+        // Over the enemy no action fits, so the path goes on from the priest's tile, over Una.
+        Move(Map(4, 2), Map(4, 4), Map(2, 2));
+        Assert.Same(Map(2, 2), Chess("p_priest").map);
+        Assert.Empty(nidalap.buffList);
+        Assert.IsType<BuffData_Sheild>(Assert.Single(una.buffList));
+    }
+
+    [Fact]
     public void DragBack_RollsThePathBack_AndATileWithNoActionAddsNothing()
     {
         StartLevel1();
