@@ -161,7 +161,6 @@ public class InputTests : Level1Test
         StartLevel1();
         Input.mousePosition = new Vector3(100, 100, 0);
         float least = float.MaxValue;
-        Input.SetMouseButton(1, true);
         for (int i = 0; i < 300; i++)
         {
             RightDrag(new Vector3(4, 2, 0), 1);
