@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -10,7 +11,8 @@ public class AIDirectorObj : MonoBehaviour {
 
     private AITargetComp targetComp;
     private AIPathComp pathComp;
-    // Index in team.chessList of the next piece to play.
+    // The team's pieces as the turn started, and the index in it of the next piece to play.
+    private List<CharacterObj> playList;
     private int playIndex;
 
     void Awake() {
@@ -27,6 +29,7 @@ public class AIDirectorObj : MonoBehaviour {
     public void PlayTeam() {
         status = AIDirectStatus.SETTING;
         setUnits();
+        playList = new List<CharacterObj>(team.chessList);
         playIndex = 0;
         status = AIDirectStatus.ACTING;
         playNext();
@@ -36,8 +39,8 @@ public class AIDirectorObj : MonoBehaviour {
     /// Plays the next piece alive on the board; after the last one the turn ends.
     /// </summary>
     private void playNext() {
-        while (playIndex < team.chessList.Count) {
-            CharacterObj chess = team.chessList[playIndex++];
+        while (playIndex < playList.Count) {
+            CharacterObj chess = playList[playIndex++];
             if (chess.IsAliveOnBoard() && chess.map != null) {
                 chess.GetComponent<AIUnitObj>().PlayChess();
                 return;

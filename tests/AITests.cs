@@ -161,4 +161,35 @@ public class AITests : EngineTest
         pathComp.FindPath(Chess("e_knight"), null, found);
         Assert.Null(path);
     }
+
+    [Fact]
+    public void WhenThePlayersLastMoveKillsTheFirstEnemy_EveryOtherEnemyPlaysTheNextTurn()
+    {
+        // A level script built as LevelCtrl builds one: the camera rig, then the script.
+        Object.Instantiate((GameObject)Resources.Load("Prefab/Camera")).name = "Camera";
+        string maps = string.Join(",", Enumerable.Range(0, 36).Select(i => "[" + i / 6 + "," + i % 6 + "]"));
+        ProcessManager.GetInstance().ReadJson("[{\"node\":\"ProcessNode_AutoStart\",\"nextNodeList\":[{\"node\":\"ProcessNode_General\",\"eventList\":["
+            + "{\"event\":\"ProcessEvent_BattleInitial\",\"controlAbleTeamList\":[\"player\"],\"aiTeamList\":[\"enemy\"]},"
+            + "{\"event\":\"ProcessEvent_CreateBoard\",\"mapList\":[" + maps + "]},"
+            + "{\"event\":\"ProcessEvent_CreateTeam\",\"teamName\":\"player\",\"enemyTeamList\":[\"enemy\"]},"
+            + "{\"event\":\"ProcessEvent_CreateTeam\",\"teamName\":\"enemy\",\"enemyTeamList\":[\"player\"],\"aiDirector\":\"AIDirectorObj\"},"
+            + "{\"event\":\"ProcessEvent_CreateCharacter\",\"teamName\":\"player\",\"members\":{\"p_fighter\":{\"prefabName\":\"Fighter\",\"overrideDict\":{\"atk\":5}}}},"
+            + "{\"event\":\"ProcessEvent_CreateCharacter\",\"teamName\":\"enemy\",\"members\":{\"e_archer\":{\"prefabName\":\"Archer\",\"overrideDict\":{\"hp\":1}},"
+            + "\"e_lancer\":{\"prefabName\":\"Lancer\"},\"e_gunner\":{\"prefabName\":\"Gunner\"},\"e_niro\":{\"prefabName\":\"Niro\"}}},"
+            + "{\"event\":\"ProcessEvent_PutChess\",\"chessMapPairDict\":{\"p_fighter\":{\"x\":1,\"y\":1},\"e_archer\":{\"x\":1,\"y\":2},"
+            + "\"e_lancer\":{\"x\":5,\"y\":5},\"e_gunner\":{\"x\":5,\"y\":3},\"e_niro\":{\"x\":3,\"y\":5}}},"
+            + "{\"event\":\"ProcessEvent_BattleStart\"}],\"conditionList\":[]}]}]");
+        Assert.True(RunUntil(() => Playing("player")));
+        CharacterObj archer = Chess("e_archer");
+        CharacterObj[] others = { Chess("e_lancer"), Chess("e_gunner"), Chess("e_niro") };
+        MapObj[] before = System.Array.ConvertAll(others, c => c.map);
+
+        Draw(1, 1, 1, 2);
+        Assert.True(RunUntil(() => Playing("enemy")));
+        Assert.True(RunUntil(() => Playing("player")));
+
+        Assert.False(archer.IsAliveOnBoard());
+        for (int i = 0; i < others.Length; i++)
+            Assert.True(others[i].map != before[i], others[i].id);
+    }
 }
