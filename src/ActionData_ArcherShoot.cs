@@ -81,6 +81,7 @@ public class ActionData_ArcherShoot : ActionData
         }
 
         defArgList = getDirectionDefArgList(user, fromMap, nextMap, overDistance);
+        hurtIdx = 0;
         request.Add("defArgList", defArgList);
         log("[ActionData_ArcherShoot] : set defArgList, count: " + defArgList.Count);
 
@@ -136,7 +137,8 @@ public class ActionData_ArcherShoot : ActionData
         catch (Exception)
         {
             log("[ActionData_ArcherShoot] : get def side error");
-            return;
+            // No piece was jumped; the line targets still get the arrow.
+            defSide = null;
         }
 
         // The arrow flies toward nextMap when there is any line target or the jumped piece is an

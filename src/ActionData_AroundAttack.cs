@@ -80,6 +80,7 @@ public class ActionData_AroundAttack : ActionData
 
         // The circle is centred on the landing tile, not on fromMap.
         defArgList = getAroundDefArgList(user, fromMap, nextMap, aroundDistance);
+        hurtIdx = 0;
         request.Add("defArgList", defArgList);
         log("[ActionData_AroundAttack] : set defArgList, count: " + defArgList.Count);
 

@@ -104,6 +104,8 @@ public class ActionData_LancerDash : ActionData
         request.Add("defArgs", targetChess.GetArgs());
         request.Add("defArgList", targetArgsList);
         this.request_temp = request;
+        hurtIdx = 0;
+        dashIdx = 0;
 
         emitFocusLineFX();
 

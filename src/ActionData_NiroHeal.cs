@@ -60,7 +60,7 @@ public class ActionData_NiroHeal : ActionData
 
     public override bool SetArgs(DictSO request)
     {
-        // Keeps power as it was before trySetBaseArgs. Use negates it.
+        // Keeps power as it was before trySetBaseArgs. Use makes it negative.
         float powerTemp = power;
         bool ret = trySetBaseArgs(request);
         power = powerTemp;
@@ -81,7 +81,7 @@ public class ActionData_NiroHeal : ActionData
 
         DictSO userArgs = (DictSO) request["userArgs"];
         // 负数表示治疗
-        power = -1 * power;
+        power = -1 * Mathf.Abs(power);
         this.request_temp = request;
 
         // 添加动画组件

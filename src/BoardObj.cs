@@ -140,11 +140,17 @@ public class BoardObj : MonoBehaviour
             return;
         }
 
-        // A tile held by a different piece sends this one to a free tile next to it.
+        // A tile held by a different piece sends this one to a free tile next to it, or off the
+        // board when none is free.
         if (toMap.chess != null && toMap.chess != target)
         {
             var newMap = getEmptyMapAround(toMap.position);
-            toMap = newMap == null ? toMap : newMap;
+            if (newMap == null)
+            {
+                KickChess(target);
+                return;
+            }
+            toMap = newMap;
         }
 
         toMap.AddChess(target);
@@ -192,7 +198,10 @@ public class BoardObj : MonoBehaviour
 
         this.MoveChessToMap(target, toMap);
         // A taken tile has sent the piece to a free neighbour, so it lands where the board put it.
+        // With no free neighbour it was kicked off the board and is not thrown in.
         toMap = target.GetMap();
+        if (toMap == null)
+            return;
 
         //創立角色死亡事件
         if (target is CharacterObj)

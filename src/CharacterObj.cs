@@ -270,10 +270,11 @@ public class CharacterObj : ChessObj
         {
 
             // The piece is marked dead and lifted off the board at once; the Dead sequence waits
-            // for an anim time listener at normalized time 1.
+            // for an anim time listener at normalized time 1, or starts now on an idle piece.
             status = ChessStatus.DEAD;
             BattleDirector.GetInstance().GetBoardObj().PickUpChess(this);
-            AnimComp_AddTimeListener(new TimeListener(1f, () => { Dead(); }));
+            if (animComp.isAniming) AnimComp_AddTimeListener(new TimeListener(1f, () => { Dead(); }));
+            else Dead();
         }
         else if (hp > hpMax)
         {
@@ -339,9 +340,9 @@ public class CharacterObj : ChessObj
 
         //可視化
         var attacker = action.user;
-        var distanceToAttacker = this.transform.position.x - attacker.transform.position.x;
+        var distanceToAttacker = attacker == null ? 0 : this.transform.position.x - attacker.transform.position.x;
         // The floating number drifts away from the attacker: +1 when this piece is to the
-        // attacker's right on x, otherwise -1.
+        // attacker's right on x, otherwise, and with no attacker, -1.
         var dis = distanceToAttacker > 0 ? 1 : -1;
         emitHurtNumberFX(action.power * -1, dis);
 

@@ -216,7 +216,7 @@ public class ChessAnimComp : MonoBehaviour
         };
 
         // When the clip is DEAD, the return to idle waits for onDead and then unsubscribes itself.
-        if (actorAnimator.GetCurrentAnimatorStateInfo(0).IsName("DEAD"))
+        if (actorAnimator != null && actorAnimator.GetCurrentAnimatorStateInfo(0).IsName("DEAD"))
         {
             chess.onDead += backToIDLE;
         }

@@ -98,6 +98,7 @@ public class DrawPath_HelpComp : MonoBehaviour {
 		foreach (MapObj I in alreadyMoveList) {
 			I.RemoveColorSetByUser ("ALREADY");
 		}
+		alreadyMoveList.Clear ();
 	}
 	public void ClearAlreadyMove(MapObj map){
 		map.RemoveColorSetByUser ("ALREADY");

@@ -3,8 +3,7 @@ using UnityEngine;
 
 public class MapUtil {
     /// <summary>
-    /// Walks one step at a time, diagonals included, so the count is the hex distance for this
-    /// axial layout.
+    /// Walks one hex step at a time, so the count is the hex distance for this axial layout.
     /// </summary>
     public static int GetDistance(Vector2 from,Vector2 to) {
         int distance = 0;
@@ -13,7 +12,10 @@ public class MapUtil {
         while (safe-- > 0) {
             if(from == to) { return distance; }
             distance ++;
-            from += MapUtil.GetDirection(from,to);
+            Vector2 step = MapUtil.GetDirection(from,to);
+            // (1,-1) and (-1,1) are not hex steps, so such a pair goes along x first.
+            if (step.x == -step.y) { step.y = 0; }
+            from += step;
         }
         return 0;
     }

@@ -67,8 +67,9 @@ public class RunPathMod : MonoBehaviour {
 			EaseSlow();
 		}
 	}
-	void onDestroy(){
+	void OnDestroy(){
 		UnFastForward ();
+		Time.timeScale = 1;
 	}
 	public void RunPath(PathData path, CharacterObj chess){
 		if (path == null || chess == null) {

@@ -73,9 +73,10 @@ public class AITests : EngineTest
     {
         StartLevel1();
         CharacterObj fighter = Chess("p_fighter"), nidalap = Chess("e_nidalap");
-        // The fighter walks up, punches the nidalap and walks away, farther from it than the priest.
+        // The fighter walks up, punches the nidalap and walks away; the priest is put nearer it.
         Draw(1, 1, 1, 2, 1, 3, 2, 4, 0, 2, 0, 1);
         Assert.True(RunUntil(() => fighter.map == Map(0, 1) && Director.GetRunPathMod().status == RunPathStatus.IDLE));
+        Director.GetBoardObj().MoveChessToMap(Chess("p_priest"), Map(3, 4));
         Assert.Equal(nidalap.hpMax - 1, nidalap.hp);
         Assert.True(NearestPlayer(nidalap) < MapUtil.GetDistance(nidalap.map.position, fighter.map.position));
 
@@ -114,14 +115,15 @@ public class AITests : EngineTest
         StartLevel1();
         // The director gave each enemy piece its unit before the first turn.
         AIUnitObj unit = Chess("e_nidalap").GetComponent<AIUnitObj>();
-        Assert.Same(Chess("p_priest").map, unit.targetComp.GetTarget(unit));
-
-        unit.hateDict[Chess("p_una")] = 1;
-        unit.hateDict[Chess("p_fighter")] = 3;
+        // The fighter is 3 hex steps away; the priest, at (+2,-2), is 4.
         Assert.Same(Chess("p_fighter").map, unit.targetComp.GetTarget(unit));
 
-        Director.GetBoardObj().KickChess(Chess("p_fighter"));
+        unit.hateDict[Chess("p_una")] = 1;
+        unit.hateDict[Chess("p_priest")] = 3;
         Assert.Same(Chess("p_priest").map, unit.targetComp.GetTarget(unit));
+
+        Director.GetBoardObj().KickChess(Chess("p_priest"));
+        Assert.Same(Chess("p_fighter").map, unit.targetComp.GetTarget(unit));
 
         foreach (CharacterObj player in PlayerPieces()) Director.GetBoardObj().KickChess(player);
         Assert.Null(unit.targetComp.GetTarget(unit));

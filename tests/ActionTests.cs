@@ -55,6 +55,19 @@ public class ActionTests : EngineTest
         return actions;
     }
 
+    /// <summary>Puts the user back on the step's first tile and runs the same action instance again.</summary>
+    void RunAgain(ActionData action, int x, int y)
+    {
+        MapObj from = action.fromMap;
+        Board.MoveChessToMap(action.user, from);
+        PathData path = new PathData();
+        path.AddTangent(new TangentData(null, from, null));
+        path.AddTangent(new TangentData(from, Map(x, y), action));
+        BattleDirector.GetInstance().GetRunPathMod().RunPath(path, action.user);
+        Assert.True(RunUntil(() => BattleDirector.GetInstance().GetRunPathMod().status == RunPathStatus.IDLE));
+        Frames(90);
+    }
+
     [Fact]
     public void WalkAndJumpMoveOverAFriendAndABox()
     {
@@ -151,12 +164,17 @@ public class ActionTests : EngineTest
     public void ArcherShootHitsTheEnemyJumpedOverAndEachOnTheLineBeyond()
     {
         CharacterObj lancer = Put("e_lancer", 0, 1), knight = Put("e_knight", 0, 3), gunner = Put("e_gunner", 0, 4);
-        Assert.IsType<ActionData_ArcherShoot>(Run(Piece("p_archer"), 0, 2)[0]);
+        ActionData shot = Run(Piece("p_archer"), 0, 2)[0];
+        Assert.IsType<ActionData_ArcherShoot>(shot);
 
         Assert.Equal(3, lancer.hp);
         Assert.Equal(4, knight.hp);
         Assert.Equal(2, gunner.hp);
         Assert.Equal(Map(0, 2), Piece("p_archer").map);
+
+        RunAgain(shot, 0, 2);
+        Assert.Equal(3, knight.hp);
+        Assert.Equal(1, gunner.hp);
     }
 
     [Fact]
@@ -173,20 +191,29 @@ public class ActionTests : EngineTest
 
         // One enemy around the landing: a plain hit.
         CharacterObj fighter = Put("p_fighter", 5, 5);
-        Assert.IsType<ActionData_AroundAttack>(Run(knight, 5, 4)[0]);
+        ActionData attack = Run(knight, 5, 4)[0];
+        Assert.IsType<ActionData_AroundAttack>(attack);
         Assert.Equal(4, fighter.hp);
+
+        RunAgain(attack, 5, 4);
+        Assert.Equal(3, fighter.hp);
     }
 
     [Fact]
     public void LancerDashGoesDashDistanceTilesAndHitsEveryPieceOnTheWay()
     {
         CharacterObj fighter = Put("p_fighter", 1, 4), nidalap = Put("e_nidalap", 1, 3), lancer = Piece("e_lancer");
-        Assert.IsType<ActionData_LancerDash>(Run(lancer, 1, 4)[0]);
+        ActionData dash = Run(lancer, 1, 4)[0];
+        Assert.IsType<ActionData_LancerDash>(dash);
 
         Assert.Equal(Map(1, 2), lancer.map);
         Assert.Equal(4, fighter.hp);
         Assert.Equal(3, nidalap.hp);
         Assert.Equal(Map(1, 4), fighter.map);
+
+        RunAgain(dash, 1, 4);
+        Assert.Equal(3, fighter.hp);
+        Assert.Equal(2, nidalap.hp);
     }
 
     static Color TileColor(int x, int y) { return Map(x, y).GetComponent<Renderer>().material.color; }
@@ -232,13 +259,18 @@ public class ActionTests : EngineTest
     {
         CharacterObj fighter = Put("p_fighter", 2, 1), niro = Piece("p_niro");
         fighter.hp = 3;
-        Assert.IsType<ActionData_NiroHeal>(Run(niro, 2, 2)[0]);
+        ActionData heal = Run(niro, 2, 2)[0];
+        Assert.IsType<ActionData_NiroHeal>(heal);
         Assert.Equal(4, fighter.hp);
         Assert.Equal(Map(2, 2), niro.map);
 
         fighter.hp = 1;
         Run(niro, 2, 0);
         Assert.Equal(5, fighter.hp);
+
+        fighter.hp = 3;
+        RunAgain(heal, 2, 2);
+        Assert.Equal(4, fighter.hp);
     }
 
     [Fact]
@@ -290,6 +322,14 @@ public class ActionTests : EngineTest
         Assert.Equal(ChessStatus.DEACTIVE, nidalap.status);
         Assert.Null(Board.GetChessByID("e_nidalap"));
         Assert.Same(nidalap, CharacterManager.GetInstance().ReUse("e_nidalap2", "Nidalap", null));
+
+        // Killed while standing idle, and with no Animator on the actor: the same way to the pool.
+        CharacterObj knight = Piece("e_knight"), gunner = Piece("e_gunner");
+        Object.Destroy(gunner.animComp.actorAnimator);
+        Frames(1);
+        knight.HurtDirectly(10);
+        gunner.HurtDirectly(10);
+        Assert.True(RunUntil(() => knight.id == "(unUse)" && gunner.id == "(unUse)"));
         Assert.DoesNotContain("Exception", Printed);
     }
 

@@ -76,6 +76,12 @@ public class BoardTests : EngineTest
         Assert.Null(Tile(1, 2).chess);
         Frames(10);
         Assert.Equal(fighter.map.transform.position, fighter.transform.position);
+
+        // A taken tile with no free neighbour: the piece goes off the board.
+        CharacterObj una = Piece<CharacterObj>("p_una");
+        Run("{'event': 'ProcessEvent_PutChess', 'chessMapPairDict': {'p_fighter': {'x': 1, 'y': 1}, 'p_niro': {'x': 1, 'y': 0}, 'p_priest': {'x': 0, 'y': 1}, 'p_una': {'x': 0, 'y': 0}}}");
+        Assert.Same(Piece<CharacterObj>("p_archer"), Tile(0, 0).chess);
+        Assert.Null(una.map);
     }
 
     [Fact]

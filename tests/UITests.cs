@@ -61,6 +61,12 @@ public class UITests : EngineTest
         Assert.Equal(OnScreen(fighter.transform.position + bar.offset), (Vector2)bar.transform.position);
         Frames(30);
         Assert.True(numbers[0] == null && numbers[1] == null);
+
+        // A hit whose action has no user.
+        ActionData hit = fighter.actionList[0].GetCopy();
+        hit.fromMap = fighter.map;
+        fighter.Hurt(new DictSO { { "action", hit }, { "userArgs", new DictSO() } });
+        Assert.Equal("-1", Assert.Single(UI<FXObj_HurtNumber>()).text.text);
     }
 
     [Fact]
@@ -80,6 +86,12 @@ public class UITests : EngineTest
         Frames(1);
         Assert.True(Time.timeScale < run.forwardSpeed);
         Frames(20);
+        Assert.Equal(1, Time.timeScale);
+
+        ui.SkipBtnDown();
+        Assert.True(RunUntil(() => Time.timeScale == run.forwardSpeed, 200));
+        Object.Destroy(run);
+        Frames(1);
         Assert.Equal(1, Time.timeScale);
     }
 }
