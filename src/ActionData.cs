@@ -71,7 +71,7 @@ public class ActionData : MonoBehaviour
     /// </summary>
     public ActionData GetCopy()
     {
-        GameObject gObj = Instantiate(gameObject) as GameObject;
+        GameObject gObj = Instantiate(gameObject);
         return gObj.GetComponent<ActionData>();
     }
 
@@ -192,7 +192,7 @@ public class ActionData : MonoBehaviour
         if (fxGObj == null) return null;
         Transform trans = user.gameObject.transform;
 
-        GameObject fxObj = Instantiate(fxGObj) as GameObject;
+        GameObject fxObj = Instantiate(fxGObj);
         if (target != null)
         {
             trans = target.transform;

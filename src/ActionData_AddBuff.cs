@@ -92,7 +92,7 @@ public class ActionData_AddBuff : ActionData
         if (hitFXPrefab != null) hitFXObj = emitFX(hitFXPrefab, defSide.gameObject);
 
         // Each use instantiates its own buff, so targets never share one BuffData.
-        GameObject buffObj = Instantiate(buffPrefab) as GameObject;
+        GameObject buffObj = Instantiate(buffPrefab);
         BuffData buff = buffObj.GetComponent<BuffData>();
         ((CharacterObj)defSide).AddBuff(buff);
     }

@@ -90,7 +90,7 @@ public class ActionData_ArcherShoot : ActionData
        {
            if (this.waveFXPrefab != null)
            {
-               GameObject waveFXObj = Instantiate(waveFXPrefab) as GameObject;
+               GameObject waveFXObj = Instantiate(waveFXPrefab);
                waveFXObj.transform.position = user.gameObject.transform.position;
            }
            emitFocusLineFX();
@@ -118,7 +118,7 @@ public class ActionData_ArcherShoot : ActionData
         int jumpCount = int.Parse(user.otherArgs["jumpCount"].ToString());
         if (jumpCount % 3 == 0)
         {
-            GameObject fxObj = Instantiate(criticalFXPrefab) as GameObject;
+            GameObject fxObj = Instantiate(criticalFXPrefab);
             critical(fxObj);
         }
 
@@ -147,7 +147,7 @@ public class ActionData_ArcherShoot : ActionData
         {
             if (this.arrowFXPrefab != null)
             {
-                GameObject fxObj = Instantiate(arrowFXPrefab) as GameObject;
+                GameObject fxObj = Instantiate(arrowFXPrefab);
                 fxObj.transform.position = user.gameObject.transform.position;
                 fxObj.transform.LookAt(this.nextMap.gameObject.transform);
             }
@@ -158,7 +158,7 @@ public class ActionData_ArcherShoot : ActionData
 
         if (this.hitFXPrefab != null)
         {
-            GameObject fxObj = Instantiate(hitFXPrefab) as GameObject;
+            GameObject fxObj = Instantiate(hitFXPrefab);
             fxObj.transform.position = defSide.gameObject.transform.position;
         }
         defSide.Hurt(request_temp);
@@ -184,7 +184,7 @@ public class ActionData_ArcherShoot : ActionData
 
         if (this.hitFXPrefab != null)
         {
-            GameObject fxObj = Instantiate(hitFXPrefab) as GameObject;
+            GameObject fxObj = Instantiate(hitFXPrefab);
             fxObj.transform.position = defSide.gameObject.transform.position;
         }
         defSide.Hurt(request_temp);

@@ -103,7 +103,7 @@ public class ActionData_AroundAttack : ActionData
         // fires.
         if (defArgList.Count > 1)
         {
-            GameObject fxObj = Instantiate(criticalFXPrefab) as GameObject;
+            GameObject fxObj = Instantiate(criticalFXPrefab);
             critical(fxObj);
         }
 
@@ -128,14 +128,14 @@ public class ActionData_AroundAttack : ActionData
 
         if (this.hitFXPrefab != null)
         {
-            GameObject fxObj = Instantiate(hitFXPrefab) as GameObject;
+            GameObject fxObj = Instantiate(hitFXPrefab);
             fxObj.transform.position = defSide.gameObject.transform.position;
         }
 
         // The ground wave is spawned only with the first hit.
         if (hurtIdx < 1 && this.waveFXPrefab != null)
         {
-            GameObject fxObj = Instantiate(waveFXPrefab) as GameObject;
+            GameObject fxObj = Instantiate(waveFXPrefab);
             fxObj.transform.position = this.user.model.gameObject.transform.position;
         }
 

@@ -156,7 +156,7 @@ public class ActionData_GunnerShot : ActionData
 
         if (this.hitFXPrefab != null)
         {
-            GameObject fxObj = Instantiate(hitFXPrefab) as GameObject;
+            GameObject fxObj = Instantiate(hitFXPrefab);
             fxObj.transform.position = aimMap.gameObject.transform.position;
         }
 

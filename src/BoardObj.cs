@@ -209,7 +209,7 @@ public class BoardObj : MonoBehaviour
             ((CharacterObj)target).onDead += delegate () { KickChess(target); };
 
             GameObject prefab = Resources.Load("Prefab/Card/JumpIn") as GameObject;
-            GameObject obj = MonoBehaviour.Instantiate(prefab) as GameObject;
+            GameObject obj = MonoBehaviour.Instantiate(prefab);
             var fx = obj.GetComponent<FXObj_JumpIn>();
             if (isActive)
                 fx.JumpTo(target.gameObject, startPos, toMap.transform.position, 0f, 0f);
@@ -254,7 +254,7 @@ public class BoardObj : MonoBehaviour
 
     private MapObj getEmptyMapAround(Vector2 pos)
     {
-        var target = (MapObj)null;
+        MapObj target = null;
         // Only distance 1 is searched. Raising the upper bound widens the search one ring at a
         // time and stops at the first ring with a free tile.
         for (int i = 1; i <= 1; i++)

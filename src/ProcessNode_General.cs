@@ -127,6 +127,6 @@ public class ProcessNode_General : ProcessNode {
     public event Action onProcessBegin = delegate {};
     public event Action onProcessEnd = delegate {};
     //========================== Members ========================
-    public System.Collections.Generic.List<ProcessEvent> eventList = new System.Collections.Generic.List<ProcessEvent>();
-    public System.Collections.Generic.List<ProcessCondition> conditionToNextList = new System.Collections.Generic.List<ProcessCondition>();
+    public List<ProcessEvent> eventList = new List<ProcessEvent>();
+    public List<ProcessCondition> conditionToNextList = new List<ProcessCondition>();
 }

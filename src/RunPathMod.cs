@@ -19,7 +19,7 @@ public class RunPathMod : MonoBehaviour {
 	void Start () {
 		GameObject obj = (GameObject)Resources.Load ("Prefab/SFX/SFXObj_RunPath");
 		if (obj != null) {
-			runPathSFX = ((GameObject)MonoBehaviour.Instantiate (obj)).GetComponent<AudioSource> ();
+			runPathSFX = MonoBehaviour.Instantiate (obj).GetComponent<AudioSource> ();
 
 		}
 		BattleDirector.GetInstance ().GetUIManager ().onSkipBtnDown += () => {
