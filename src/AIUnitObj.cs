@@ -112,10 +112,8 @@ public class AIUnitObj : MonoBehaviour {
 		if (!this.hateDict.ContainsKey (owner)) {
 			this.hateDict.Add (owner, 0);
 		}
-		Dictionary<CharacterObj, int> obj = this.hateDict;
-		CharacterObj key = owner;
 		// Power is truncated toward zero, so 2.9 adds 2.
-		obj [key] = obj [key] + (int)((ActionData)request ["action"]).power;
+		this.hateDict [owner] += (int)((ActionData)request ["action"]).power;
 		if (isDebug) {
 			foreach(KeyValuePair<CharacterObj,int> kv in this.hateDict)
 			{

@@ -113,12 +113,7 @@ public class BattleDirector : MonoBehaviour {
     // 初始化 棋盤資料
     public void InitBoardObj(BoardObj board) {
 
-        BoardObj oldBoardObj = null;
-        if (boardObj != null) {
-
-            oldBoardObj = boardObj;
-
-        }
+        BoardObj oldBoardObj = boardObj;
 
         // The new board is set and handed to pathfinding before the old one is removed, so
         // findPathMod never holds a removed board.

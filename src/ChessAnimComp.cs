@@ -176,14 +176,7 @@ public class ChessAnimComp : MonoBehaviour
 
             if (normalizedTime >= listener.time)
             {
-                if (normalizedTime >= 1.0f)
-                {
-                    listener.Call();
-                }
-                else
-                {
-                    listener.Call();
-                }
+                listener.Call();
                 // Fired listeners are removed by slot; empty slots hold null, which Remove
                 // ignores.
                 removeTargetDict[i] = (listener);

@@ -115,9 +115,7 @@ public class ColorSet : System.IComparable {
 	/// </summary>
 	public int CompareTo (object obj)
 	{
-		int a = layer;
-		int b = ((ColorSet)obj).layer;
-		return a.CompareTo(b);
+		return layer.CompareTo(((ColorSet)obj).layer);
 	}
 
 	#endregion

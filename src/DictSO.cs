@@ -43,9 +43,6 @@ public class DictSO : Dictionary<string, object> {
         return dict;
     }
     public static List<object> ListByJson(string json) {
-        List<object> list = new List<object>();
-        JsonArray json_list = SimpleJson.SimpleJson.DeserializeObject<JsonArray>(json);
-        // The JsonArray is returned directly, and the new list is never used.
-        return json_list;
+        return SimpleJson.SimpleJson.DeserializeObject<JsonArray>(json);
     }
 }

@@ -26,12 +26,12 @@ public class ProcessEvent_BattleInitial : ProcessEvent
 
     public override void Begin()
     {
-        BattleDirector battleDirectore = BattleDirector.GetInstance();
-        battleDirectore.InitBase();
+        BattleDirector battleDirector = BattleDirector.GetInstance();
+        battleDirector.InitBase();
         // The controller receives these same list objects, not copies, so later changes on either
         // side are shared.
-        battleDirectore.GetBattleCtrl().controlAbleTeamList = controlAbleTeamList;
-        battleDirectore.GetBattleCtrl().aiTeamList = aiTeamList;
+        battleDirector.GetBattleCtrl().controlAbleTeamList = controlAbleTeamList;
+        battleDirector.GetBattleCtrl().aiTeamList = aiTeamList;
     }
 
     public override void End()

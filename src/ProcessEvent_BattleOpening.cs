@@ -20,9 +20,8 @@ public class ProcessEvent_BattleOpening : ProcessEvent
 
     public override void Begin()
     {
-        BattleDirector battleDirectore = BattleDirector.GetInstance();
         // Starts the opening UI. End is empty, so this step leaves nothing to undo.
-        battleDirectore.GetUIManager().PlayStart();
+        BattleDirector.GetInstance().GetUIManager().PlayStart();
     }
 
     public override void End()

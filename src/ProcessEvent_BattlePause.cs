@@ -17,9 +17,8 @@ public class ProcessEvent_BattlePause : ProcessEvent
     public override void Begin()
     {
 
-        BattleDirector battleDirectore = BattleDirector.GetInstance();
         // Pairs with ProcessEvent_BattleResume. End is empty and does not resume the battle.
-        battleDirectore.GetBattleCtrl().Pause();
+        BattleDirector.GetInstance().GetBattleCtrl().Pause();
     }
 
     public override void End()

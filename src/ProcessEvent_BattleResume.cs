@@ -17,10 +17,9 @@ public class ProcessEvent_BattleResume : ProcessEvent
     public override void Begin()
     {
 
-        BattleDirector battleDirectore = BattleDirector.GetInstance();
         // Counterpart of ProcessEvent_BattlePause, resuming the battle controller when this step
         // begins.
-        battleDirectore.GetBattleCtrl().Resume();
+        BattleDirector.GetInstance().GetBattleCtrl().Resume();
     }
 
     public override void End()

@@ -17,10 +17,9 @@ public class ProcessEvent_BattleStart : ProcessEvent
     public override void Begin()
     {
         
-        BattleDirector battleDirectore = BattleDirector.GetInstance();
         
         // Starts the battle on Begin. End is empty, so ending this step does not stop it.
-        battleDirectore.GetBattleCtrl().StartBattle();
+        BattleDirector.GetInstance().GetBattleCtrl().StartBattle();
      
     }
 

@@ -100,9 +100,7 @@ public class ProcessEvent_CreateBox : ProcessEvent {
 
 				// overrideDict is optional, and a member without it still keeps its prefab entry.
 				try{
-					string overrideArgs = string.Empty;
-
-					overrideArgs = prefabNameObj ["overrideDict"].ToString ();
+					string overrideArgs = prefabNameObj ["overrideDict"].ToString ();
 					overrideArgsDict.Add (tmpID, overrideArgs);
 				}catch (System.Exception e ) {
 				}

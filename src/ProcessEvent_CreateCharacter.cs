@@ -123,9 +123,7 @@ public class ProcessEvent_CreateCharacter : ProcessEvent {
 
 				// overrideDict is optional per member.
 				try{
-					string overrideArgs = string.Empty;
-
-					overrideArgs = prefabNameObj ["overrideDict"].ToString ();
+					string overrideArgs = prefabNameObj ["overrideDict"].ToString ();
 					overrideArgsDict.Add (tmpID, overrideArgs);
 				}catch (System.Exception e ) {
 				}

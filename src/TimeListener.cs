@@ -22,8 +22,7 @@ public class TimeListener : IComparable{
     /// front. Throws if b is not a TimeListener.
     /// </summary>
     public int CompareTo(System.Object b) {
-        TimeListener objb = (TimeListener)b;
-        return this.time.CompareTo(objb.time);
+        return this.time.CompareTo(((TimeListener)b).time);
     }
 
     public void Call() {

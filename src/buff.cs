@@ -110,12 +110,11 @@ public class BuffData_Sheild : BuffData
 		{
 			return;
 		}
-		DictSO action = args;
-		if (!action.ContainsKey("action"))
+		if (!args.ContainsKey("action"))
 		{
 			return;
 		}
-		ActionData actionData = (ActionData) action["action"];
+		ActionData actionData = (ActionData) args["action"];
 		// Zeroes the power on the action object itself, so that hit does nothing.
 		actionData.power = 0;
         defenceTimes --;
