@@ -89,8 +89,8 @@ public class ActionData_Impact : ActionData{
         // hurt critical
         MapObj pushToMap = getPushToMap();
         if(pushToMap == null){
-            GameObject critcaiFXObj = Instantiate(this.criticalFXPrefab);
-            critical(critcaiFXObj);
+            GameObject criticalFXObj = Instantiate(this.criticalFXPrefab);
+            critical(criticalFXObj);
         }
     }
 

@@ -186,18 +186,18 @@ public class ActionData_LancerDash : ActionData
 		int direction = MapUtil.GetDirectionIntByVec2(MapUtil.GetDirection(fromMap.position, toMap.position));
 		List<Vector2> posList = MapUtil.GetLineListByDirectionDistance(fromMap.position, direction, dashDistance);
 
-		foreach (Vector2 duration in posList)
+		foreach (Vector2 linePos in posList)
 		{
-			MapObj durationMap = MapUtil.GetMapByVec2(duration);
-			if (durationMap == null)
+			MapObj lineMap = MapUtil.GetMapByVec2(linePos);
+			if (lineMap == null)
 			{
 				continue;
 			} 
-			if (durationMap.chess == null)
+			if (lineMap.chess == null)
 			{
 				continue;
 			}
-			ChessObj targetChess = durationMap.chess;
+			ChessObj targetChess = lineMap.chess;
 			targetList.Add(targetChess);
 		}
 		return targetList;

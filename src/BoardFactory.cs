@@ -48,10 +48,10 @@ public class BoardFactory : MonoBehaviour {
                 mapGameObj.transform.name =  i + "," + j;
                 mapGameObj.transform.parent= (boardGameObj.transform);
 
-                float RANDOM_Y_T = 1.74f; // y、z 座標中點 T,  z=2T
+                float ROW_SPACING = 1.74f; // y、z 座標中點 T,  z=2T
                 // Each column steps 1.5 along x and shifts z down by half a row, giving the hex
                 // stagger; cell (2,1) sits at (3, 0, 0).
-                mapGameObj.transform.localPosition = (new Vector3(i * 1.5f, 0, (j * RANDOM_Y_T) - (i * (RANDOM_Y_T / 2))));
+                mapGameObj.transform.localPosition = (new Vector3(i * 1.5f, 0, (j * ROW_SPACING) - (i * (ROW_SPACING / 2))));
 
                 MapObj map = mapGameObj.GetComponent<MapObj>();
                 map.position = new Vector2(i, j);
@@ -92,8 +92,8 @@ public class BoardFactory : MonoBehaviour {
             mapGameObj.transform.parent = (boardGameObj.transform);
             
 
-            float RANDOM_Y_T = 1.74f; // y、z 座標中點 T,  z=2T
-            mapGameObj.transform.localPosition = (new Vector3(v.x * 1.5f, 0, (v.y * RANDOM_Y_T) - (v.x * (RANDOM_Y_T / 2))));
+            float ROW_SPACING = 1.74f; // y、z 座標中點 T,  z=2T
+            mapGameObj.transform.localPosition = (new Vector3(v.x * 1.5f, 0, (v.y * ROW_SPACING) - (v.x * (ROW_SPACING / 2))));
 
             MapObj map = mapGameObj.GetComponent<MapObj>();
             map.position = new Vector2(v.x, v.y);

@@ -28,19 +28,19 @@ public class CameraObj : MonoBehaviour
     {
         // The zoom clip is scrubbed by hand. Speed is 0 and Play sets the normalized time each
         // frame.
-        var ai = (cameraPointAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime);
+        var zoomTime = (cameraPointAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime);
         // Zoom targets are kept within 0 to 0.99.
         zoomToTime = Mathf.Clamp(zoomToTime, 0.0f, .99f);
         // At 60 fps, 3 × 1/60 = 0.05, so each frame closes 5% of the remaining gap. Within 0.001
         // it snaps so it settles.
-        ai = Mathf.Lerp(ai, zoomToTime, 3.0f * Time.deltaTime);
-        var dist = Mathf.Abs(ai - zoomToTime);
+        zoomTime = Mathf.Lerp(zoomTime, zoomToTime, 3.0f * Time.deltaTime);
+        var dist = Mathf.Abs(zoomTime - zoomToTime);
         if (dist < 0.001f)
         {
-            ai = zoomToTime;
+            zoomTime = zoomToTime;
         }
         cameraPointAnimator.speed = 0.0f;
-        cameraPointAnimator.Play("zoom", -1, ai);
+        cameraPointAnimator.Play("zoom", -1, zoomTime);
 
         if (followTarget != null)
         {
@@ -55,9 +55,9 @@ public class CameraObj : MonoBehaviour
 
         var newPosition = gameObject.transform.position;
         newPosition = Vector3.SmoothDamp(newPosition, clampPos, ref smoothDampVelocity, smoothTime);
-        var cd = Vector3.Distance(newPosition, clampPos);
+        var moveDistance = Vector3.Distance(newPosition, clampPos);
         // Snaps so SmoothDamp does not creep toward the target forever.
-        if (cd < 0.0001f)
+        if (moveDistance < 0.0001f)
             newPosition = clampPos;
         gameObject.transform.position = newPosition;
     }

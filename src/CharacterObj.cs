@@ -181,10 +181,10 @@ public class CharacterObj : ChessObj
             {
                 // Guarding on the offset keeps Add from throwing on a duplicate tile key.
                 if (mapKeys.Contains(item)) { continue; }
-                var nM = MapUtil.GetMapByVec2(item + fromMap.position);
-                if (nM == null) { continue; }
+                var toMap = MapUtil.GetMapByVec2(item + fromMap.position);
+                if (toMap == null) { continue; }
 
-                setDict.Add(nM, action);
+                setDict.Add(toMap, action);
                 mapKeys.Add(item);
             }
         }
@@ -414,10 +414,10 @@ public class CharacterObj : ChessObj
         try
         {
             var defArgs = action.request_temp.GetVal<DictSO>("defArgs");
-            var DefChess = defArgs.GetVal<CharacterObj>("owner");
-            if (DefChess != null)
+            var defChess = defArgs.GetVal<CharacterObj>("owner");
+            if (defChess != null)
             {
-                lookAt = DefChess.map.transform.position;
+                lookAt = defChess.map.transform.position;
                 return lookAt;
             }
 

@@ -165,13 +165,13 @@ public class ChessAnimComp : MonoBehaviour
 
         // A copy is iterated so listener callbacks can add new listeners without breaking the
         // loop.
-        var listenerDict = timeListenerList.ToArray();
-        var removeTargetDict = new TimeListener[timeListenerList.Count];
+        var listenerArray = timeListenerList.ToArray();
+        var removeTargetArray = new TimeListener[timeListenerList.Count];
 
         log("=====================================");
-        for (int i = 0; i < listenerDict.Length; i++)
+        for (int i = 0; i < listenerArray.Length; i++)
         {
-            var listener = listenerDict[i];
+            var listener = listenerArray[i];
             log(listener.time);
 
             if (normalizedTime >= listener.time)
@@ -179,13 +179,13 @@ public class ChessAnimComp : MonoBehaviour
                 listener.Call();
                 // Fired listeners are removed by slot; empty slots hold null, which Remove
                 // ignores.
-                removeTargetDict[i] = (listener);
+                removeTargetArray[i] = listener;
 
             }
         }
         log("=====================================");
         //削除処理
-        foreach (TimeListener item in removeTargetDict)
+        foreach (TimeListener item in removeTargetArray)
         {
             RemoveTimeListener(item);
         }

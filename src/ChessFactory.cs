@@ -20,13 +20,13 @@ public class ChessFactory : MonoBehaviour {
     {
         // The prefab is loaded from Resources/Prefab/Chess by name; an unknown name returns null
         // with nothing instantiated.
-        GameObject mapPrefab = (GameObject)Resources.Load("Prefab/Chess/" + prefabName);
-        if (mapPrefab == null)
+        GameObject chessPrefab = (GameObject)Resources.Load("Prefab/Chess/" + prefabName);
+        if (chessPrefab == null)
         {
             return null;
         }
 
-        GameObject chessGameObj = Instantiate(mapPrefab);
+        GameObject chessGameObj = Instantiate(chessPrefab);
         chessGameObj.transform.name = id;
 
 
@@ -39,13 +39,13 @@ public class ChessFactory : MonoBehaviour {
     }
     public static BoxObj CreateBox(string id, string prefabName, DictSO overrideDict)
     {
-        GameObject mapPrefab = (GameObject)Resources.Load("Prefab/Chess/" + prefabName);
-        if (mapPrefab == null)
+        GameObject chessPrefab = (GameObject)Resources.Load("Prefab/Chess/" + prefabName);
+        if (chessPrefab == null)
         {
             return null;
         }
 
-        GameObject chessGameObj = Instantiate(mapPrefab);
+        GameObject chessGameObj = Instantiate(chessPrefab);
         chessGameObj.transform.name = id;
 
 

@@ -81,7 +81,7 @@ public class ProcessCondition_TeamAliveCount : ProcessCondition
         }
     }
 
-    bool compare(int a, int b, string compare)
+    bool compare(int a, int b, string comparer)
     {
         switch(comparer)
         {

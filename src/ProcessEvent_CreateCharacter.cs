@@ -109,11 +109,11 @@ public class ProcessEvent_CreateCharacter : ProcessEvent {
 		try
 		{
 			string members = data["members"].ToString();
-			DictSO members1 = DictSO.Json(members);
+			DictSO memberDict = DictSO.Json(members);
 
 
 			// prefabName
-			foreach(KeyValuePair<string,object> kv in members1)
+			foreach(KeyValuePair<string,object> kv in memberDict)
 			{
 				string tmpID = kv.Key;
 				DictSO prefabNameObj = DictSO.Json(kv.Value.ToString());

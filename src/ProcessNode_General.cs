@@ -62,10 +62,10 @@ public class ProcessNode_General : ProcessNode {
             }
         }
         if (isComplete) {
-            onCoditionComplete();
+            onConditionComplete();
         }
     }
-    private void onCoditionComplete() {
+    private void onConditionComplete() {
         // COMPLETE is set first so that a successor which re-enters this node will not trigger
         // completion again.
         this.status = ProcessStatus.COMPLETE;
@@ -86,9 +86,9 @@ public class ProcessNode_General : ProcessNode {
                 // Throws if the "event" key is missing, which stops reading the remaining entries.
                 string e = obj["event"].ToString();
                 
-                ProcessEvent Event = ProcessFactory.CreateEventByJson(json.ToString());
-                Event.gameObject.transform.SetParent(this.gameObject.transform);
-                this.eventList.Add(Event);
+                ProcessEvent ev = ProcessFactory.CreateEventByJson(json.ToString());
+                ev.gameObject.transform.SetParent(this.gameObject.transform);
+                this.eventList.Add(ev);
             }
         } catch (Exception e) {
             Debug.Log("[ProcessNode_General] : InitByJson event error");

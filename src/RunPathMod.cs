@@ -3,7 +3,7 @@ public class RunPathMod : MonoBehaviour {
 	public RunPathStatus status;
 	public PathData currentPath;
 	public CharacterObj currentChess;
-	public int currentTangnetIndex = -1;
+	public int currentTangentIndex = -1;
 	public TangentData currentTangent;
 	public ActionData currentAction;
 	public bool isActing = true;
@@ -51,7 +51,7 @@ public class RunPathMod : MonoBehaviour {
 			// onAnimDone clears isActing, so each step starts on the first frame after the
 			// previous animation ends.
 			if (!isActing) {
-				checkNextTagentAndRun();
+				checkNextTangentAndRun();
 			}
 			if (isSkipBtnDown) {
 				isFastForward = true;
@@ -79,9 +79,9 @@ public class RunPathMod : MonoBehaviour {
 		currentPath = path;
 		currentChess = chess;
 		// Runs from tangent 1; tangent 0 is never played.
-		currentTangnetIndex = 1;
+		currentTangentIndex = 1;
 		status = RunPathStatus.RUNNING;
-		checkNextTagentAndRun ();
+		checkNextTangentAndRun ();
 		onStart.Invoke ();
 		BattleDirector.GetInstance ().GetCameraMod ().cameraObj.FollowObj (chess.model);
 	}
@@ -120,22 +120,22 @@ public class RunPathMod : MonoBehaviour {
 		currentAction = null;
 		currentPath = null;
 		currentTangent = null;
-		currentTangnetIndex = -1;
+		currentTangentIndex = -1;
 		onDone.Invoke ();
 	}
 	public void onAnimDone(){
 
 		battleDirector.GetBoardObj ().MoveChessToMap (currentChess, currentAction.nextMap, true);
-		currentTangnetIndex++;
+		currentTangentIndex++;
 		isActing = false;
 	}
-	void checkNextTagentAndRun(){
+	void checkNextTangentAndRun(){
 		// An index equal to the count means every step has run.
-		if (currentTangnetIndex == currentPath.GetCount()) {
+		if (currentTangentIndex == currentPath.GetCount()) {
 			StopRun ();
 			return;
 		}
-		currentTangent = currentPath.GetTangentOfIndex (currentTangnetIndex);
+		currentTangent = currentPath.GetTangentOfIndex (currentTangentIndex);
 		ActionData action = currentTangent.action;
 		DictSO args = new DictSO ();
 		args.Add ("userArgs", currentChess.GetArgs ());
