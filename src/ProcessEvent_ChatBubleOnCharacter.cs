@@ -26,24 +26,20 @@ public class ProcessEvent_ChatBubleOnCharacter : ProcessEvent {
 		BattleDirector tmpBattleDirector = BattleDirector.GetInstance();
 		UI_Manager tmpUIManager = tmpBattleDirector.GetUIManager();
 
-		//   CreateUIObj(const string prefab)
 		GameObject tmpUIFX = tmpUIManager.CreateUIObj("Prefab/UIFX/Panel_FX_ChatBuble");
 		chat = tmpUIFX.GetComponent<FXObj_ChatBuble>();
 
-		//   SetTo(GameObject tmpTarget, Vector3 tmpOffset)
 		CharacterObj tmpTargetChar = (CharacterObj)BattleDirector.GetInstance ().GetBoardObj ().GetChessByID (characterID);
 		// The piece is looked up by characterID, which is read from the JSON key "chessID". The
 		// bubble is placed at offset (0,0,2) from it.
 		chat.SetTo (tmpTargetChar.gameObject, new Vector3(0, 0, 2));
 
-		//   SetText(string tmpText)
 		chat.SetText (msg);
 
 		if (lifeTime != -1) {
 			chat.SetLifeTime (lifeTime);
 		}
 
-		//   Talk()
 		chat.Talk ();
 	}
 

@@ -50,7 +50,6 @@ public class ProcessEvent_CreateBox : ProcessEvent {
 			try{
 				string tmpOverrideArgsJson = overrideArgsDict[tmpID];
 
-				//(2) Params = Json ( Params )
 				tmpOverrideArgs = DictSO.Json(tmpOverrideArgsJson);
 
 			}catch (System.Exception e){

@@ -49,7 +49,6 @@ public class ProcessEvent_CreateCharacter : ProcessEvent {
 			try{
 				string tmpOverrideArgsJson = overrideArgsDict[tmpID];
 
-				//(2) Params = Json ( Params )
 				tmpOverrideArgs = DictSO.Json(tmpOverrideArgsJson);
 
 			}catch (System.Exception e){
