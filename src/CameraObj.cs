@@ -28,7 +28,7 @@ public class CameraObj : MonoBehaviour
     {
         // The zoom clip is scrubbed by hand. Speed is 0 and Play sets the normalized time each
         // frame.
-        var zoomTime = (cameraPointAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime);
+        var zoomTime = cameraPointAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime;
         // Zoom targets are kept within 0 to 0.99.
         zoomToTime = Mathf.Clamp(zoomToTime, 0.0f, .99f);
         // At 60 fps, 3 × 1/60 = 0.05, so each frame closes 5% of the remaining gap. Within 0.001

@@ -17,10 +17,7 @@ public class FXObj_Anim : MonoBehaviour
 
 
 
-		var state = 1.0f;
-		if (animator != null) {
-			state = animator.GetCurrentAnimatorStateInfo (0).normalizedTime;
-		}
+		var state = animator.GetCurrentAnimatorStateInfo (0).normalizedTime;
 
 		// normalizedTime reaches 1 at the end of one pass of the current state on layer 0.
 		if (state >= 1) {
