@@ -49,11 +49,11 @@ public class ActionData_ArcherShoot : ActionData
         if (!isInRange(fromMap, nextMap)) return false;
         middleMap = getMiddleMap(fromMap, nextMap);
         ChessObj middleChess = middleMap != null ? middleMap.chess : null;
-        bool isNextMapEnemy = this.isEnemy(user, middleChess);
+        bool isMiddleEnemy = this.isEnemy(user, middleChess);
 
         // Usable only when the jumped piece is an enemy or at least one enemy stands on the line
         // beyond toMap.
-        if (!isNextMapEnemy && getDirectionDefArgList(user, fromMap, nextMap, overDistance).Count <= 0)
+        if (!isMiddleEnemy && getDirectionDefArgList(user, fromMap, nextMap, overDistance).Count <= 0)
             return false;
 
         // With no middle tile the jump rules are skipped.

@@ -49,11 +49,11 @@ public class ActionData_AroundAttack : ActionData
 
         middleMap = getMiddleMap(fromMap, nextMap);
         ChessObj middleChess = middleMap != null ? middleMap.chess : null;
-        bool isNextMapEnemy = this.isEnemy(user, middleChess);
+        bool isMiddleEnemy = this.isEnemy(user, middleChess);
 
         // Usable only when the jumped piece is an enemy or the landing area holds at least one
         // enemy.
-        if (!isNextMapEnemy && getAroundDefArgList(user, fromMap, nextMap, aroundDistance).Count <= 0)
+        if (!isMiddleEnemy && getAroundDefArgList(user, fromMap, nextMap, aroundDistance).Count <= 0)
             return false;
 
         // With no middle tile the jump rules are skipped.

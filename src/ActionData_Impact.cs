@@ -61,16 +61,16 @@ public class ActionData_Impact : ActionData{
     //--------------------
 
     public override void Use(DictSO request){
-        MapObj toMap;
+        MapObj midMap;
 
         Vector2 midMapVec = MapUtil.GetBetweenList(fromMap.position, nextMap.position)[0];
 
-        toMap = MapUtil.GetMapByVec2(midMapVec);
+        midMap = MapUtil.GetMapByVec2(midMapVec);
 
-        if(!isCharacter(toMap.chess)){
+        if(!isCharacter(midMap.chess)){
 
         }else{
-            DictSO defArgs = toMap.chess.GetArgs();
+            DictSO defArgs = midMap.chess.GetArgs();
             request.Add("defArgs", defArgs);
 
             user.AnimComp_AddTimeListener(new TimeListener(timing, this.DamageOnTime));

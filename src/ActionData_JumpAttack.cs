@@ -77,14 +77,14 @@ public class ActionData_JumpAttack : ActionData {
 
 	
 	public override void Use(DictSO request){
-		MapObj toMap;
+		MapObj midMap;
 
 		Vector2 midMapVec = MapUtil.GetBetweenList(fromMap.position, nextMap.position)[0];
 
-		toMap = MapUtil.GetMapByVec2(midMapVec);
+		midMap = MapUtil.GetMapByVec2(midMapVec);
 
 		// Reads the piece directly; CanUse passes only with an enemy between the two squares.
-		DictSO defArgs = toMap.chess.GetArgs();
+		DictSO defArgs = midMap.chess.GetArgs();
 		request.Add("defArgs", defArgs);
 		request_temp = request;
 
